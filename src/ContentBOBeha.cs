@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ContentBOBeha : MonoBehaviour
+{
+    RectTransform rt;
+    public RectTransform[] a;
+    void Start()
+    {
+        rt = GetComponent<RectTransform>();
+        rt.localPosition = new Vector3(0,0,0);
+    }
+}
