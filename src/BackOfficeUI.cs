@@ -284,6 +284,7 @@ public class BackOfficeUI : MonoBehaviour
         VLG.padding.bottom = (int)-ScrollView[0].transform.GetChild(ScrollView[0].transform.childCount - 1).transform.localPosition.y + 55;
         ScrollView[0].gameObject.SetActive(true);
         MultiPagining(quantiMulti);
+        StartCoroutine(CheckComponentsManutenzione(spz, cont2));
 
     }
     private void PulsantiSingoliFiles(string[] files, int tipoF) //CREAZIONE PULSANTI SINGOLI FILES PER IMMAGINI VIDEO E MODELLI 3D

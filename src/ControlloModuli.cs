@@ -15,6 +15,7 @@ public class ControlloModuli : MonoBehaviour
     void Start()
     {
         string urlModuli = "https://portale.example/" + PlayerPrefs.GetString("urlPortale") + "/moduli.php/?token=" + (((DateTime.UtcNow.Day + DateTime.UtcNow.Month + DateTime.UtcNow.Year) * 3).ToString());
+        StartCoroutine(ControlloModuliCliente(urlModuli));
         
     }
 

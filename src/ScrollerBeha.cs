@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ScrollerBeha : MonoBehaviour
+{
+    public string nomePannelloCentrale; //NOME DEL PANNELLO DELL'UTENTE AL CENTRO
+}

@@ -1,0 +1,58 @@
+// Stands in for Unity's UI controls (UnityEngine.UI): Selectable, Button, InputField, Dropdown, Slider, Scrollbar.
+// The host acts as the user: it sets their values and presses buttons with Button.Click().
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        // Host helper (not Unity's): a user's click, which reaches onClick only on an interactable, active, enabled button.
+        public void Click()
+        {
+            if (interactable && IsRunning) onClick.Invoke();
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        public string text = "";
+    }
+
+    public class Dropdown : Selectable
+    {
+        public class OptionData
+        {
+            public string text;
+            public OptionData(string text) { this.text = text; }
+        }
+
+        public List<OptionData> options = new List<OptionData>();
+        public int value;
+
+        public void AddOptions(List<string> options)
+        {
+            foreach (string option in options) this.options.Add(new OptionData(option));
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        public float value;
+    }
+
+    public class Scrollbar : Selectable
+    {
+        public float value;
+    }
+}
