@@ -171,7 +171,7 @@ public class ControlPanelBO : MonoBehaviour
             
             var allPanels = GameObject.FindGameObjectsWithTag("PanelOtherUser");
             GameObject OP = null;
-            if (nomiPersone.Count - 1 > indexRemove) { 
+            if (nomiPersone.Count > indexRemove) { 
             OP = GameObject.Find(uid);
             foreach (var item in allPanels)
             {

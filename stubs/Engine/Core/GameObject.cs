@@ -46,6 +46,10 @@ namespace UnityEngine
                 foreach (Type type in required.types)
                     if (!components.Any(type.IsInstanceOfType)) AddComponent(type);
             var component = (Component)Activator.CreateInstance(componentType, true);
+            // Unity's serializer gives a script's serialized strings "", never null.
+            foreach (var field in componentType.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                if (field.FieldType == typeof(string) && (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && field.GetValue(component) == null)
+                    field.SetValue(component, "");
             Attach(component);
             if (component is MonoBehaviour behaviour && activeInHierarchy) behaviour.Activate();
             return component;
@@ -69,10 +73,14 @@ namespace UnityEngine
         }
 
         // A name or a path "a/b" ("/a/b" from a root), over active objects.
+        // An object and its descendants in the hierarchy's order (depth-first, by sibling index), as Find searches.
+        static IEnumerable<GameObject> InHierarchyOrder(GameObject root) =>
+            new[] { root }.Concat(root.transform.children.SelectMany(child => InHierarchyOrder(child.gameObject)));
+
         public static GameObject Find(string name)
         {
             string[] parts = name.Trim('/').Split('/');
-            foreach (GameObject go in EngineHost.objects)
+            foreach (GameObject go in EngineHost.objects.Where(root => root.transform.parent is null).SelectMany(InHierarchyOrder))
             {
                 if (go.name != parts[parts.Length - 1] || !go.activeInHierarchy) continue;
                 Transform t = go.transform;

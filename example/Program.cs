@@ -1,0 +1,29 @@
+// The start: does the host's part. Registers the scenes, loads the one asked (argument, else 0 = home), then reads
+// typed commands from stdin, one a line (see Commands), running the frames after each until the scene is idle.
+using System;
+using System.Globalization;
+using UnityEngine;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        // The locale the code's number parsing expects.
+        CultureInfo italian = CultureInfo.GetCultureInfo("it-IT");
+        CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = italian;
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = italian;
+
+        Scenes.Register();
+        Commands.Run("scene " + (args.Length > 0 ? args[0] : "0"));
+        EngineHost.RunUntilIdle();
+
+        string line;
+        while (!Commands.Finished && (line = Console.ReadLine()) != null)
+        {
+            if (Console.IsInputRedirected) Console.WriteLine("> " + line);
+            Commands.Run(line);
+            EngineHost.RunUntilIdle();
+            EngineHost.Step(); // components made in the last frame start before the next command
+        }
+    }
+}
