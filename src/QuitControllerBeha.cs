@@ -124,6 +124,7 @@ public class QuitControllerBeha : MonoBehaviour
 		foreach (Transform child in content) {
 			Destroy(child.gameObject);
 		}
+		campiElenco.Clear();
 	}
 	IEnumerator Campi(string urlCampi)
 	{

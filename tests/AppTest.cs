@@ -27,7 +27,8 @@ public sealed class Servers : IDisposable
         for (int i = 0; i < 100 && !Listening(FtpPort); i++) Thread.Sleep(100);
     }
 
-    static int FreePort()
+    // A port nobody listens on (until a server is started on it).
+    public static int FreePort()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
