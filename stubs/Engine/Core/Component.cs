@@ -14,7 +14,6 @@ namespace UnityEngine
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
-        public bool CompareTag(string tag) => gameObject.CompareTag(tag);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
@@ -58,7 +57,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(IEnumerator routine) => EngineHost.coroutines.FirstOrDefault(c => c.routine == routine)?.Stop();
-        public void StopCoroutine(Coroutine routine) => routine?.Stop();
         public void StopAllCoroutines()
         {
             foreach (Coroutine coroutine in EngineHost.coroutines.Where(c => ReferenceEquals(c.owner, this)).ToArray()) coroutine.Stop();
@@ -68,7 +66,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             EngineHost.invokes.Add(new EngineHost.Invocation { owner = this, method = methodName, at = Time.time + time, repeatRate = repeatRate });
         public void CancelInvoke() => EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
-        public void CancelInvoke(string methodName) => EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName);
 
         // Calls a parameterless method by name (private or protected too), logging its exception as Unity does;
         // a method returning IEnumerator (IEnumerator Start) runs as a coroutine. Returns false if there is none.

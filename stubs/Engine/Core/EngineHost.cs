@@ -31,7 +31,6 @@ namespace UnityEngine
         // Web requests sent and not finished: the networking stand-in increments it on send and decrements it on completion.
         internal static int pendingRequests;
 
-        public static int PendingRequests => pendingRequests;
         public static IEnumerable<GameObject> AllObjects => objects.ToArray();
 
         public static void RegisterScene(int index, string name, Action build)

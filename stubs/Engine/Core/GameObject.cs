@@ -16,17 +16,12 @@ namespace UnityEngine
         public GameObject gameObject => this;
 
         // Every object's transform is a RectTransform, so GetComponent<RectTransform>() always answers.
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
             transform = new RectTransform();
             Attach(transform);
             EngineHost.objects.Add(this);
-        }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type type in components) AddComponent(type);
         }
 
         public bool activeInHierarchy => activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);

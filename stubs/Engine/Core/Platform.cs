@@ -19,7 +19,7 @@ namespace UnityEngine
         public static int height { get; set; } = 1080;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Moved }
 
     public struct Touch
     {
@@ -71,7 +71,7 @@ namespace UnityEngine
         }
     }
 
-    public enum CursorMode { Auto, ForceSoftware }
+    public enum CursorMode { Auto }
 
     public static class Cursor
     {
@@ -87,7 +87,7 @@ namespace UnityEngine
         public static void LogException(Exception exception) => LogError(exception);
     }
 
-    public enum RuntimePlatform { WindowsPlayer, Android, LinuxPlayer }
+    public enum RuntimePlatform { Android, LinuxPlayer }
 
     public static class Application
     {

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum FilterMode { Bilinear }
 
     public class Texture : Object
     {
@@ -18,15 +18,8 @@ namespace UnityEngine
         public int anisoLevel = 1;
     }
 
-    // Nothing is rendered into it: a target of the given size.
-    public class RenderTexture : Texture
-    {
-        public RenderTexture(int width, int height, int depth)
-        {
-            this.width = width;
-            this.height = height;
-        }
-    }
+    // Nothing is rendered into it.
+    public class RenderTexture : Texture { }
 
     public class Texture2D : Texture
     {

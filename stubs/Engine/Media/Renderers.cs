@@ -47,8 +47,6 @@ namespace UnityEngine
             set => Array.Resize(ref points, value);
         }
 
-        public Vector3 GetPosition(int index) => points[index];
-
         public void SetPositions(Vector3[] positions) => Array.Copy(positions, points, Math.Min(positions.Length, points.Length));
     }
 }
