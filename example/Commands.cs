@@ -191,7 +191,14 @@ public static class Commands
             if (text != null) line.Append(" \"" + text.Trim().Replace("\r", "").Replace("\n", " / ") + "\"");
             if (c is Button button && !button.interactable) line.Append(" (not interactable)");
             if (c is Dropdown dropdown) line.Append(" [" + string.Join(", ", dropdown.options.Select(o => o.text.Trim())) + "] #" + dropdown.value);
+            if (c is Graphic graphic && !graphic.enabled) line.Append(" (hidden)");
+            Texture image = c is RawImage raw ? raw.texture : c is MeshRenderer mesh ? mesh.material.mainTexture : null;
+            if (image != null) line.Append(" [image " + image.width + "x" + image.height + "]");
+            if (c is UnityEngine.Video.VideoPlayer video && video.isPlaying) line.Append(" [video " + video.url + "]");
+            if (c is Camera camera) line.Append(" [fov " + camera.fieldOfView + "]");
         }
+        // Where a scene root stands (the 3D objects: camera, pointer, panels, lines).
+        if (t.parent == null) line.Append(" at " + t.position + (t.localScale != Vector3.one ? " scale " + t.localScale : ""));
         // A button's label child is shown on the button's line.
         Transform label = t.GetComponent<Button>() != null ? t.Find("Text") : null;
         if (label != null && label.childCount == 0) line.Append(" \"" + Label(label.gameObject) + "\"");
