@@ -74,9 +74,21 @@ public abstract class AppTest : IDisposable
         Environment.SetEnvironmentVariable("UNITY_WEB_REDIRECT", "http://127.0.0.1:" + servers.CmsPort);
         CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("it-IT");
         Console.SetOut(output);
-        EngineHost.Reset();
+        Fresh();
         PlayerPrefs.DeleteAll();
         Scenes.Register();
+    }
+
+    // Ends what the last test left: every object destroyed (the kept report too), time and input as at the start.
+    static void Fresh()
+    {
+        EngineHost.Step(); // a scene load still pending happens first
+        foreach (GameObject root in EngineHost.AllObjects.Where(go => go.transform.parent == null)) UnityEngine.Object.Destroy(root);
+        Time.timeScale = 1;
+        Input.mousePosition = Vector3.zero;
+        Input.SetMouseButton(0, false);
+        UnityEngine.EventSystems.EventSystem.current.hovered = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject = null;
+        EngineHost.RunFrames(2);
     }
 
     protected string Out => output.ToString();
@@ -138,7 +150,7 @@ public abstract class AppTest : IDisposable
 
     public void Dispose()
     {
-        EngineHost.Reset();
+        Fresh();
         Console.SetOut(console);
     }
 }

@@ -123,23 +123,6 @@ namespace UnityEngine
             foreach (MonoBehaviour behaviour in behaviours.ToArray()) behaviour.Call("OnApplicationQuit");
         }
 
-        // Destroys every object (OnDisable/OnDestroy called), forgets the scenes, resets time and input.
-        public static void Reset()
-        {
-            foreach (GameObject go in objects.Where(go => go.transform.parent is null).ToArray()) DestroyNow(go);
-            scenes.Clear();
-            pendingScene = null;
-            destroyQueue.Clear();
-            coroutines.Clear();
-            invokes.Clear();
-            Time.time = Time.deltaTime = 0;
-            Time.timeScale = 1;
-            lastFrame = clock.Elapsed;
-            Input.Clear();
-            EventSystem.instance = null;
-            GUI.labels.Clear();
-        }
-
         static void CallStarted(string method)
         {
             foreach (MonoBehaviour behaviour in behaviours.ToArray())

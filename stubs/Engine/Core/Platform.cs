@@ -63,12 +63,6 @@ namespace UnityEngine
                 pressedSinceFrame[i] = releasedSinceFrame[i] = false;
             }
         }
-
-        internal static void Clear()
-        {
-            mousePosition = Vector3.zero;
-            foreach (bool[] states in new[] { held, pressedSinceFrame, releasedSinceFrame, down, up }) Array.Clear(states);
-        }
     }
 
     public enum CursorMode { Auto }
