@@ -172,6 +172,7 @@ public static class Commands
     static void Show()
     {
         foreach (GameObject root in EngineHost.AllObjects.Where(go => go.transform.parent == null && go.activeSelf)) Show(root.transform, "");
+        foreach (string label in GUI.labels) Console.WriteLine("[gui] " + label); // what OnGUI drew this frame
     }
 
     static void Show(Transform t, string indent)

@@ -39,7 +39,7 @@ public class SamplesTests : AppTest
     public void Job39_CaptureSamples()
     {
         Run("scene 2", "wait 0.5");
-        Assert.Contains(GUI.labels, label => DateTime.TryParse(label, out DateTime shown) && (DateTime.Now - shown).TotalSeconds < 5);
+        Assert.Contains("[gui] " + DateTime.Now.ToString()[..10], Shown());
         Assert.Contains("[log] Microphone Devices Info:", Out);
         Assert.NotEqual(Quaternion.identity, Obj("Cubo").transform.rotation);
     }

@@ -10,8 +10,8 @@ namespace VideoCallService
         public static event Action<string> UserOffline;            // uid
         public static event Action<string, string> StreamMessage;  // uid, message
 
-        public static bool InCall { get; private set; }
-        public static string Room { get; private set; }
+        static bool InCall;
+        static string Room;
 
         public static void Join(string room)
         {
