@@ -1,5 +1,5 @@
 // The typed commands of the start, one a line: what the user does in the scenes (and what the remote users do).
-// Tests drive the same commands. The caller runs the frames afterwards (EngineHost.RunUntilIdle).
+// Tests drive the same commands. Run does the command alone; Execute also runs the frames that follow it.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -19,6 +19,15 @@ public static class Commands
 {
     // True after `quit`.
     public static bool Finished { get; private set; }
+
+    // A command, then frames until the scene is idle, and one more so that components made in the last frame start
+    // before the next command.
+    public static void Execute(string line)
+    {
+        Run(line);
+        EngineHost.RunUntilIdle();
+        EngineHost.Step();
+    }
 
     public static void Run(string line)
     {

@@ -2,7 +2,6 @@
 // typed commands from stdin, one a line (see Commands), running the frames after each until the scene is idle.
 using System;
 using System.Globalization;
-using UnityEngine;
 
 public static class Program
 {
@@ -14,16 +13,13 @@ public static class Program
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = italian;
 
         Scenes.Register();
-        Commands.Run("scene " + (args.Length > 0 ? args[0] : "0"));
-        EngineHost.RunUntilIdle();
+        Commands.Execute("scene " + (args.Length > 0 ? args[0] : "0"));
 
         string line;
         while (!Commands.Finished && (line = Console.ReadLine()) != null)
         {
             if (Console.IsInputRedirected) Console.WriteLine("> " + line);
-            Commands.Run(line);
-            EngineHost.RunUntilIdle();
-            EngineHost.Step(); // components made in the last frame start before the next command
+            Commands.Execute(line);
         }
     }
 }

@@ -111,12 +111,7 @@ public abstract class AppTest : IDisposable
 
     protected void Run(params string[] commands)
     {
-        foreach (string command in commands)
-        {
-            Commands.Run(command);
-            EngineHost.RunUntilIdle();
-            EngineHost.Step();
-        }
+        foreach (string command in commands) Commands.Execute(command);
     }
 
     // PlayerPrefs as a licensed install has them, then the session scene.
