@@ -295,7 +295,7 @@ public static class Scenes
         preview.GetComponent<RawImage>().enabled = false;
         preview.transform.position = new Vector3(4000, 4000, 0);
 
-        // The desktop console (check-list requests).
+        // The desktop console (check-list requests); its connection panel lists the machines, 25 a page.
         CheckBeha console = Obj("Console", canvas, typeof(CheckBeha)).GetComponent<CheckBeha>();
         Transform consoleT = console.transform;
         Btn("Richiedi checklist", consoleT, console, "Call");
@@ -304,10 +304,13 @@ public static class Scenes
         console.gms = new[] { Obj("ConsoleInizio", consoleT), Off("ConsoleConnessione", consoleT), Off("ConsoleRichiesta", consoleT) };
         console.charging = Off("CaricamentoConsole", consoleT);
         console.suoni = Sounds(consoleT.gameObject, 2);
-        console.scrollViewContenent = (RectTransform)Obj("ContentConsole", consoleT).transform;
+        Transform connection = console.gms[1].transform;
+        console.scrollViewContenent = (RectTransform)Obj("ContentConsole", connection).transform;
         console.GruppiBottoni = At("GruppoConsole", console.scrollViewContenent, 900, 540);
         console.startButtonPos = At("StartConsole", console.scrollViewContenent, 900, 900);
-        GameObject consolePaging = Off("PagingConsole", consoleT);
+        GameObject consolePaging = Off("PagingConsole", connection);
+        Btn("<", consolePaging.transform, console, "CambioPagina", "false");
+        Btn(">", consolePaging.transform, console, "CambioPagina", "true");
         console.multiPagining = new[] { consolePaging, Txt("PagineConsole", consolePaging.transform, "").gameObject };
         console.bottone = Obj("BottoneConsole", prefabs, typeof(Image), typeof(Button));
         Txt("Text", console.bottone.transform, "");

@@ -125,7 +125,7 @@ public class BackOfficeUI : MonoBehaviour
     {
         if (abilitatoCMS)
         {
-            StartCoroutine(GetInfo(urlCliente, status, 0));
+            StartCoroutine(GetInfo(urlCliente, 0, 0));
         }
     }
     private void PulsantiClienti(List<string> nomiClienti) //CREA PULSANTI CLIENTI
@@ -527,6 +527,7 @@ public class BackOfficeUI : MonoBehaviour
         {
             QR = true; //FORZO QR
             cleanstr = nomeMacchina; //assegno nome
+            nomeMacchinaSelezionata = cleanstr;
             if (urlClientiInstallatidelCliente != "") { urlMacchina = urlClientiInstallatidelCliente + "&macchina=" + cleanstr.Replace(" ", "%20"); } else { urlMacchina = "https://dorlero.example/" + PlayerPrefs.GetString("urlPortale") + "/?token=" + ((DateTime.UtcNow.Day + DateTime.UtcNow.Month + DateTime.UtcNow.Year) * 3).ToString() + "&utente=" + PlayerPrefs.GetString("NOME_CL") + "&macchina=" + cleanstr.Replace(" ", "%20"); }//prendo direttamente il nome dal tag
         }
         else
@@ -605,6 +606,7 @@ public class BackOfficeUI : MonoBehaviour
     private void MultiPagining(int pagineT) //ATTIVA IL MULTI PAGING SE NECESSARIO
     {
         pagineTot = pagineT;
+        pagina = 0;
         multiPagining[1].GetComponent<TextMeshProUGUI>().text = "1/" + pagineTot;
         multiPagining[0].SetActive(true);
     }
@@ -625,6 +627,7 @@ public class BackOfficeUI : MonoBehaviour
         {
             Destroy(x.gameObject);
         }
+        GruppiBottoni.DetachChildren(); //DESTROY AVVIENE A FINE FRAME: I VECCHI BOTTONI NON VANNO CLONATI NEI NUOVI GRUPPI
         if (ScrollView.Count > 1)
         {
             foreach (RectTransform x in ScrollView)

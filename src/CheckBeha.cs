@@ -38,6 +38,7 @@ public class CheckBeha : MonoBehaviour
         macchinaurl = "https://portal.example/plantportal/componenti.php?token=" + ((System.DateTime.UtcNow.Day + System.DateTime.UtcNow.Month + System.DateTime.UtcNow.Year) * 3).ToString() + "&utente=plantuser1&macchina=";
         GM = FindObjectOfType<GameManager>();
         Debug.Log(startUrl);
+        StartCoroutine(GetData(0, startUrl));
     }
 
     IEnumerator GetData(int tipo, string url)

@@ -11,8 +11,8 @@ public class CatalogueTests : AppTest
     [Fact]
     public void Job01_CatalogueByCustomer()
     {
-        Licensed();
-        Run("scene 1", "timescale 0.02", "call BackOfficeUI.CallPage"); // before MeetingT lists every machine
+        Session(); // MeetingT has listed every machine
+        Run("click Catalogo");
         Assert.Contains("\"Caseificio Rossi\"", Shown());
         Run("click Caseificio Rossi");
         Assert.Contains("\"Confezionatrice CF20\"", Shown());
@@ -54,6 +54,13 @@ public class CatalogueTests : AppTest
         Assert.DoesNotContain("\"Pastorizzatore\"", second);
         Run("call BackOfficeUI.CambioPagina false");
         Assert.Contains("\"Pastorizzatore\"", Shown());
+        // A new list, after another list and a page change: its page 2 alone, with its own items only.
+        Run("call BackOfficeUI.CambioPagina true", "click Home", "click Oleificio Bianchi", "call BackOfficeUI.CambioPagina true");
+        string next = Shown();
+        Assert.Contains("Pagine \"2/2\"", next);
+        Assert.Contains("\"Frantoio 26\"", next);
+        Assert.DoesNotContain("\"Frantoio 01\"", next);
+        Assert.DoesNotContain("\"Caseificio Rossi\"", next);
     }
 
     [Fact]
@@ -151,6 +158,7 @@ public class CatalogueTests : AppTest
         string contents = Shown();
         Assert.Contains("\"Contents\"", contents);
         Assert.Contains("\"Images\"", contents);
+        Assert.Contains("\"Manutenzione\"", contents); // the QR's machine has components
         Assert.False(File.Exists(Application.persistentDataPath + "/SC_QR.png"));
     }
 

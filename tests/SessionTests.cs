@@ -66,6 +66,10 @@ public class SessionTests : AppTest
         Run("click Reset console");
         Assert.NotNull(Obj("ConsoleConnessione"));
         Assert.Null(Obj("ConsoleInizio"));
+        Assert.Equal("1/2", Label("PagineConsole")); // every machine, 25 a page
+        Obj("PagingConsole/>").GetComponent<Button>().Click();
+        Assert.Equal("2/2", Label("PagineConsole"));
+        Assert.Null(Obj("GruppoConsole"));
         Run("click Accetta");
         Assert.Null(Obj("ConsoleConnessione"));
         Assert.NotNull(Obj("ConsoleRichiesta"));

@@ -70,6 +70,12 @@ namespace UnityEngine
 
         public Vector3 InverseTransformPoint(Vector3 position) => position - this.position;
 
+        // The children become roots (their world position kept), as in Unity.
+        public void DetachChildren()
+        {
+            foreach (Transform child in children.ToArray()) child.SetParent(null);
+        }
+
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public int GetSiblingIndex() => parentTransform is null ? 0 : parentTransform.children.IndexOf(this);
