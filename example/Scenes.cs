@@ -202,6 +202,7 @@ public static class Scenes
         Add<RawImage>("Video", call.prefabVideoUtente.transform);
         call.GM = gm;
         call.CPBO = panel;
+        call.BOUI = bo;
 
         // Chat: a bubble has a background (first Image), the text (first TextMeshPro) and the name (child 2).
         Messaging chat = Obj("Chat", canvas, typeof(Messaging), typeof(AudioSource)).GetComponent<Messaging>();

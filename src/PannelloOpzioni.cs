@@ -46,7 +46,13 @@ public class PannelloOpzioni : MonoBehaviour
     }
     public void ApriPannelloPlayer(Transform otherUserPan)
     {
-
+        TD.Disable();
+        ANIM.enabled = false;
+        StopAllCoroutines();//per evitare che i bottoni si accendano lentamente all'aprirsi del pannello successivo
+        ANIM.enabled = true;
+        PanelUser = otherUserPan;
+        ANIM.Play("Apertura");
+        StartCoroutine(Apertura());
     }
     public void DeletePannello()
     {

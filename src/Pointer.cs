@@ -54,7 +54,7 @@ public class Pointer : MonoBehaviour
     public void Riposiziona(string pos)
     {
         string[] spos = pos.Split(':');
-        float valrsl= float.Parse(spos[1].Replace(',', '.'));
+        float valrsl= float.Parse(spos[1].Replace('.', ','));
         Vector3 causa3;
         if (valueRic != valrsl)
         {

@@ -6,6 +6,7 @@ public class TestHome : MonoBehaviour
 {
     public GameManager GM;
     public ControlPanelBO CPBO;
+    public BackOfficeUI BOUI;
     public GameObject prefabVideoUtente; //PANNELLO VIDEO DI UN UTENTE REMOTO
     public Transform contenitoreVideo;
 
@@ -16,7 +17,8 @@ public class TestHome : MonoBehaviour
         VideoCall.UserJoined += UtenteEntrato;
         VideoCall.UserOffline += UtenteUscito;
         VideoCall.StreamMessage += MessaggioRicevuto;
-        VideoCall.Join(PlayerPrefs.GetString("Room"));
+        BOUI.STANZA = PlayerPrefs.GetString("Room"); //LA STANZA DEL RAPPORTINO
+        VideoCall.Join(BOUI.STANZA);
         server = new GameObject("Server");
     }
 
@@ -46,6 +48,7 @@ public class TestHome : MonoBehaviour
         pannello.GetComponent<OpzioniCPBO>().uid = uid; //LE OPZIONI DEL PANNELLO (ES. Out) AGISCONO SU QUESTO UTENTE
         CPBO.AggiungiUID(uid);
         CPBO.AddPeople(true);
+        GetComponent<ControlloNumeroMassimo>().ControlloPersoneMassime(); //OLTRE CINQUE UTENTI, GLI ULTIMI ESCONO
     }
 
     void UtenteUscito(string uid)

@@ -115,6 +115,7 @@ public class SessionTests : AppTest
         Assert.Contains("&stanza=R1&codice=7&sessione=0", Out);
         Assert.Contains("[call] left R1", Out);
         Assert.NotNull(Obj("PannelloRapportino"));
+        Assert.Contains("Stanza: R1\n", Label("Riepilogo"));
         Assert.NotNull(Obj("Login"));
         Assert.Null(Obj("Server"));
     }
@@ -155,7 +156,7 @@ public class SessionTests : AppTest
     {
         Session();
         for (int i = 1; i <= 6; i++) Run("join U" + i);
-        Run("call ControlloNumeroMassimo.ControlloPersoneMassime", "wait 3");
+        Run("wait 3");
         Assert.Contains("[call] -> SINGLE:U6/END", Out);
         Assert.DoesNotContain("SINGLE:U5/END", Out);
     }
@@ -192,8 +193,9 @@ public class SessionTests : AppTest
         Assert.Contains("[call] -> Pointer:(0.00, 0.00, 0.00):1", Out);
         Run("click Pointer");
         Assert.Contains("[call] -> Pointer:(0.00, -4.00, 0.00):1", Out);
-        Run("send U1 Pointer:(1.00, 2.00, 3.00):0");
+        Run("send U1 Pointer:(1.00, 2.00, 3.00):0.5");
         Assert.Equal(new Vector3(1, 2, 3), Obj("PointerSfera").transform.position);
+        Assert.Equal(new Vector3(0.5f, 0.5f, 0.5f), Obj("PointerSfera").transform.localScale);
         Run("call Pointer.ChangePointerSize 2");
         Assert.Equal(new Vector3(2, 2, 2), Obj("PointerSfera").transform.localScale);
     }
@@ -232,6 +234,8 @@ public class SessionTests : AppTest
         Run("click Elimina");
         Assert.Contains("[call] -> DELP:Pannello1", Out);
         Assert.Null(Obj("Pannello1"));
+        Run("join U1", "call PannelloOpzioni.ApriPannelloPlayer U1", "wait 1", "click Focus"); // a remote user's video panel
+        Assert.Contains("[call] -> C:U1", Out);
         Obj("PannelloOpzioni").transform.position = Vector3.zero;
         Run("press", "release");
         Assert.Equal(new Vector3(300, 300, 0), Obj("PannelloOpzioni").transform.position);
