@@ -18,4 +18,4 @@ if /usr/bin/python3 -c "import pyftpdlib" 2>/dev/null; then
 fi
 trap 'kill $pids 2>/dev/null' EXIT
 sleep 1
-cat example/licensed.txt - | dotnet example/bin/Debug/net10.0/Example.dll "$@"
+dotnet example/bin/Debug/net10.0/Example.dll "${1:-0}" example/licensed.txt
