@@ -155,6 +155,7 @@ public static class Scenes
         bo.sb = Add<Scrollbar>("Scrollbar", menu);
         FollowScroll follow = bo.sb.gameObject.AddComponent<FollowScroll>();
         follow.sw = new[] { bo.sb, Add<Scrollbar>("ScrollbarUtenti", canvas) };
+        bo.sb.onValueChanged.AddListener(value => follow.SyncScrollbars()); // the inspector's On Value Changed call
         GameObject paging = Obj("Paging", menu);
         Btn("<", paging.transform, bo, "CambioPagina", "false");
         Btn(">", paging.transform, bo, "CambioPagina", "true");
@@ -230,6 +231,7 @@ public static class Scenes
         // Panel options (buttons shown on opening) and what resets them.
         PannelloOpzioni options = Obj("PannelloOpzioni", canvas, typeof(PannelloOpzioni), typeof(Animator)).GetComponent<PannelloOpzioni>();
         options.transform.position = new Vector3(300, 300, 0);
+        options.GetComponent<Animator>().endPositions["Apertura"] = new Vector3(300, 500, 0); // the opening slides it up
         var optionButtons = new List<GameObject>();
         foreach (var (text, method, argument) in new[] {
             ("Elimina", "DeletePannello", null), ("Pulisci", "PulisciLineeSingoloPannello", null),
@@ -273,6 +275,7 @@ public static class Scenes
         zoom.sl = zoom.GetComponent<Slider>();
         zoom.sl.value = -60;
         zoom.cam = camera.GetComponent<Camera>();
+        zoom.sl.onValueChanged.AddListener(value => zoom.SetZoom());
         ArrowBeha arrow = Obj("Freccia", canvas, typeof(Image), typeof(ArrowBeha)).GetComponent<ArrowBeha>();
         arrow.freccia = arrow.GetComponent<Image>();
         arrow.cam = zoom.cam;
@@ -288,6 +291,7 @@ public static class Scenes
         pointer.bottonePointer = Btn("Pointer", canvas, pointer, "OnOff");
         pointer.dimSl = Add<Slider>("DimensionePointer", canvas);
         pointer.dimSl.value = 1;
+        pointer.dimSl.onValueChanged.AddListener(pointer.ChangePointerSize);
         Obj("Release", canvas, typeof(Text), typeof(ReleaseTx));
         Obj("Licenza", canvas, typeof(TextMeshProUGUI), typeof(LicText));
         OptionsBeha settings = Obj("Opzioni", canvas, typeof(OptionsBeha)).GetComponent<OptionsBeha>();

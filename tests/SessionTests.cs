@@ -93,7 +93,9 @@ public class SessionTests : AppTest
         Assert.InRange(Obj("PannelloMenu").transform.position.x, 1699f, 1701f);
         Run("click Chiudi", "wait 3");
         Assert.InRange(Obj("MenuWindows").transform.position.x, -301f, -299f);
-        Run("click Menu", "wait 3", "hover Screenshot", "press", "release", "wait 3");
+        Run("click Menu", "wait 3", "hover Menu", "press", "release", "wait 3"); // a press on a PO object keeps it open
+        Assert.InRange(Obj("MenuWindows").transform.position.x, 99f, 101f);
+        Run("hover Screenshot", "press", "release", "wait 3");
         Assert.InRange(Obj("MenuWindows").transform.position.x, -301f, -299f);
     }
 
@@ -196,7 +198,7 @@ public class SessionTests : AppTest
         Run("send U1 Pointer:(1.00, 2.00, 3.00):0.5");
         Assert.Equal(new Vector3(1, 2, 3), Obj("PointerSfera").transform.position);
         Assert.Equal(new Vector3(0.5f, 0.5f, 0.5f), Obj("PointerSfera").transform.localScale);
-        Run("call Pointer.ChangePointerSize 2");
+        Run("type DimensionePointer 2");
         Assert.Equal(new Vector3(2, 2, 2), Obj("PointerSfera").transform.localScale);
     }
 
@@ -236,8 +238,8 @@ public class SessionTests : AppTest
         Assert.Null(Obj("Pannello1"));
         Run("join U1", "call PannelloOpzioni.ApriPannelloPlayer U1", "wait 1", "click Focus"); // a remote user's video panel
         Assert.Contains("[call] -> C:U1", Out);
-        Obj("PannelloOpzioni").transform.position = Vector3.zero;
-        Run("press", "release");
+        Assert.Equal(new Vector3(300, 500, 0), Obj("PannelloOpzioni").transform.position); // opened
+        Run("press", "release"); // elsewhere
         Assert.Equal(new Vector3(300, 300, 0), Obj("PannelloOpzioni").transform.position);
         Assert.Null(Obj("PannelloOpzioni/Elimina"));
     }
@@ -283,10 +285,10 @@ public class SessionTests : AppTest
     {
         Session();
         Assert.Equal(Camera.main.ViewportToWorldPoint(new Vector3(0.19f, 0.45f, 0.4f)), Obj("NotificaScreenshot").transform.position);
-        Run("type Zoom -40", "call CameraZoom.SetZoom");
+        Run("type Zoom -40");
         Assert.Equal(40, Camera.main.fieldOfView);
         Camera.main.transform.rotation = Quaternion.Euler(0, 30, 0);
-        Run("click Ricentra", "wait 1.5", "click Ruota", "type Scrollbar 0,3", "call FollowScroll.SyncScrollbars");
+        Run("click Ricentra", "wait 1.5", "click Ruota", "type Scrollbar 0,3");
         Assert.Equal(Quaternion.identity, Camera.main.transform.rotation);
         Assert.Equal("Ruota1", Obj("Ruota").GetComponent<Image>().sprite.name);
         Assert.Equal(0.3f, Obj("ScrollbarUtenti").GetComponent<Scrollbar>().value);

@@ -57,6 +57,7 @@ namespace UnityEngine
             lastFrame = now;
             frame++;
             Input.NextFrame();
+            if (Input.GetMouseButtonDown(0)) EventSystem.current.Press(); // the event system first, as in Unity
 
             foreach (MonoBehaviour behaviour in behaviours.ToArray())
             {

@@ -1,4 +1,4 @@
-// Stands in for part of the Unity engine: UnityEngine.EventSystems, driven by the host (hover, selection).
+// Stands in for part of the Unity engine: UnityEngine.EventSystems, driven by the host (hover; a press selects).
 namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
@@ -32,6 +32,10 @@ namespace UnityEngine.EventSystems
         public GameObject hovered { get; set; }
 
         public bool IsPointerOverGameObject() => hovered != null;
+
+        // A press selects the interactable selectable under the pointer; a press anywhere else deselects.
+        internal void Press() =>
+            currentSelectedGameObject = hovered != null && hovered.GetComponent<UI.Selectable>() is UI.Selectable s && s.interactable ? hovered : null;
 
         // Host side: the pointer enters / leaves go; its pointer handlers are called.
         public static void Enter(GameObject go)

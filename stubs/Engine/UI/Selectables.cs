@@ -1,5 +1,6 @@
 // Stands in for Unity's UI controls (UnityEngine.UI): Selectable, Button, InputField, Dropdown, Slider, Scrollbar.
-// The host acts as the user: it sets their values and presses buttons with Button.Click().
+// The host acts as the user: it sets their values and presses buttons with Button.Click(). As in Unity, a new
+// value of a slider or scrollbar raises its onValueChanged.
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -46,13 +47,25 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Selectable
+    // The stand-in's common part of Slider and Scrollbar: a value whose changes raise onValueChanged.
+    public abstract class ValueSelectable : Selectable
     {
-        public float value;
+        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
+        float current;
+
+        public float value
+        {
+            get => current;
+            set
+            {
+                if (current == value) return;
+                current = value;
+                onValueChanged.Invoke(value);
+            }
+        }
     }
 
-    public class Scrollbar : Selectable
-    {
-        public float value;
-    }
+    public class Slider : ValueSelectable { }
+
+    public class Scrollbar : ValueSelectable { }
 }
