@@ -59,6 +59,7 @@ public class HomeTests : AppTest
         Assert.Equal(new[] { "101", "102", "103", "104", "105" }, Obj("id").GetComponent<Dropdown>().options.Select(o => o.text));
         Assert.Equal(6, Obj("RigaFiltri").transform.childCount);
         Assert.Contains("Oleificio Bianchi", Obj("Client").GetComponent<Dropdown>().options.Select(o => o.text));
+        Assert.DoesNotContain("Frantoio Verdi", Obj("Client").GetComponent<Dropdown>().options.Select(o => o.text)); // another company's
         Assert.Equal(5, Obj("ElencoInterventi").transform.childCount);
         Run("click 103");
         Assert.Matches(@"\[cms\] GET /interventi\.php\?token=\d+&id_intervention=103&in_management=InGestione&cod_azienda=pelreto&agg=1", Out);

@@ -127,12 +127,13 @@ public static class Server
             return found == null ? "" : NameList(Lines("catalogo", "componenti", machine, component, found));
         }
 
-        // cms/interventi.php: the rows; with agg=1 sets status (in_management) and urgency of id_intervention
+        // cms/interventi.php: the rows of company cod_azienda; with agg=1 sets status (in_management) and urgency of id_intervention
         string Interventions(Dictionary<string, string> query)
         {
             lock (interventions)
             {
-                if (query.GetValueOrDefault("agg") != "1") return Text(interventions);
+                if (query.GetValueOrDefault("agg") != "1")
+                    return Text(interventions.Where(r => r.Split("|-|")[1] == query.GetValueOrDefault("cod_azienda")));
                 int row = interventions.FindIndex(r => r.Split("|-|")[0] == query.GetValueOrDefault("id_intervention"));
                 if (row < 0) return "NO";
                 string[] columns = interventions[row].Split("|-|");
