@@ -280,6 +280,7 @@ public static class Scenes
         arrow.freccia = arrow.GetComponent<Image>();
         arrow.cam = zoom.cam;
         arrow.Target = pointer.pointerInScene.transform;
+        arrow.segui = true;
         Gyroscope gyro = camera.GetComponent<Gyroscope>();
         gyro.ricImage = Obj("AnimRicentra", canvas, typeof(Animator)).GetComponent<Animator>();
         Btn("Ricentra", canvas, gyro, "Ricentra");
@@ -330,10 +331,10 @@ public static class Scenes
         gm.PT = pointer;
         gm.CheckListObj = bo.CheckListObj;
         gm.posPannelli = posPannelli;
-        gm.prefabPannello = Obj("Pannello", prefabs, typeof(MeshRenderer), typeof(VideoPlayer), typeof(PDFDocumentRenderToTextureExample), typeof(LookAtPlayer));
+        gm.prefabPannello = Obj("Pannello", prefabs, typeof(MeshRenderer), typeof(VideoPlayer), typeof(PDFDocumentRenderToTextureExample), typeof(LookAtPlayer), typeof(BoxCollider));
         gm.prefabPannello.tag = "Pannello";
         gm.prefabPannello.transform.localScale = new Vector3(1.6f, 0.9f, 1);
-        gm.prefabModello = Obj("Modello", prefabs, typeof(MeshRenderer));
+        gm.prefabModello = Obj("Modello", prefabs, typeof(MeshRenderer), typeof(BoxCollider));
         gm.prefabModello.tag = "MODEL";
         gm.prefabLinea = Obj("Linea", prefabs, typeof(LineRenderer), typeof(DrawerDatiRicevuti), typeof(AutoDestruct));
         AutoDestruct vanish = gm.prefabLinea.GetComponent<AutoDestruct>();

@@ -215,6 +215,11 @@ public class SessionTests : AppTest
         Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<DrawerDatiRicevuti>().Length);
         Run("timescale 10", "wait 6");
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<DrawerDatiRicevuti>());
+        // Over a panel the lines stay, under it.
+        Run("timescale 1", "call GameManager.SendUrlImage https://dorlero.example/files/pastorizzatore_fronte.png", "wait 1",
+            "send U1 DIS:1:(0.00, 0.00, 0.00)&(1.00, 1.00, 0.00)&", "click Disegna", "mouse 900 500", "press", "mouse 1000 600", "release",
+            "timescale 10", "wait 6");
+        Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<DrawerDatiRicevuti>().Count(line => line.transform.parent == Obj("Pannello1").transform));
     }
 
     [Fact]
@@ -229,7 +234,7 @@ public class SessionTests : AppTest
         Assert.Contains("[call] -> RP:Pannello1:(0.99, 1.76, 1.10):+", Out);
         Assert.Equal(new Vector3(0.99f, 1.76f, 1.1f), Obj("Pannello1").transform.localScale);
         Run("send U1 DIS:1:(0.00, 0.00, 0.00)&(1.00, 1.00, 0.00)&");
-        UnityEngine.Object.FindObjectOfType<DrawerDatiRicevuti>().transform.SetParent(Obj("Pannello1").transform);
+        Assert.Equal(Obj("Pannello1").transform, UnityEngine.Object.FindObjectOfType<DrawerDatiRicevuti>().transform.parent);
         Run("click Pulisci");
         Assert.Contains("[call] -> ClearP:Pannello1", Out);
         Assert.Null(UnityEngine.Object.FindObjectOfType<DrawerDatiRicevuti>());
@@ -292,10 +297,9 @@ public class SessionTests : AppTest
         Assert.Equal(Quaternion.identity, Camera.main.transform.rotation);
         Assert.Equal("Ruota1", Obj("Ruota").GetComponent<Image>().sprite.name);
         Assert.Equal(0.3f, Obj("ScrollbarUtenti").GetComponent<Scrollbar>().value);
-        Find<ArrowBeha>().segui = true;
-        Obj("PointerSfera").transform.position = new Vector3(100, 0, 0);
-        Run("wait 0.1");
+        Run("send U1 Pointer:(100.00, 0.00, 0.00):1", "wait 0.1");
         Assert.True(Obj("Freccia").GetComponent<Image>().enabled);
+        Assert.InRange(Obj("Freccia").transform.localEulerAngles.z, 260f, 280f); // turned to the right
         Assert.Equal(Vector3.zero, Obj("Content").transform.localPosition);
         Assert.Equal("Release: 1.0", Label("Release"));
         Assert.Equal("MAC42", Label("Licenza"));

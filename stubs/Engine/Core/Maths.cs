@@ -25,6 +25,7 @@ namespace UnityEngine
         public static Vector3 right => new Vector3(1, 0, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
 
+        public float this[int index] => index == 0 ? x : index == 1 ? y : z;
         public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
         public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
         public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
@@ -195,16 +196,42 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Transform transform { get; }
+        public Transform transform { get; internal set; }
     }
 
-    // No physics scene: casts hit nothing.
+    // A box of the object's scale around its world position.
+    public class BoxCollider : Component { }
+
+    // Casts against the active objects' BoxColliders: the nearest box, widened by the radius, that the ray meets.
     public static class Physics
     {
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = default;
-            return false;
+            Vector3 d = direction.normalized;
+            float nearest = float.MaxValue;
+            foreach (GameObject go in EngineHost.AllObjects)
+            {
+                if (!go.activeInHierarchy || go.GetComponent<BoxCollider>() is null) continue;
+                Vector3 centre = go.transform.position, half = go.transform.localScale / 2;
+                float enter = 0, exit = maxDistance;
+                for (int axis = 0; axis < 3 && enter <= exit; axis++)
+                {
+                    float o = origin[axis] - centre[axis], extent = MathF.Abs(half[axis]) + radius;
+                    if (MathF.Abs(d[axis]) < 1e-6f)
+                    {
+                        if (MathF.Abs(o) > extent) enter = float.MaxValue;
+                        continue;
+                    }
+                    float t1 = (-extent - o) / d[axis], t2 = (extent - o) / d[axis];
+                    enter = MathF.Max(enter, MathF.Min(t1, t2));
+                    exit = MathF.Min(exit, MathF.Max(t1, t2));
+                }
+                if (enter > exit || enter >= nearest) continue;
+                nearest = enter;
+                hitInfo.transform = go.transform;
+            }
+            return !(hitInfo.transform is null);
         }
     }
 }
