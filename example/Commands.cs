@@ -151,8 +151,10 @@ public static class Commands
 
     static string OwnText(GameObject go) => go.GetComponent<TMP_Text>()?.text ?? go.GetComponent<Text>()?.text;
 
+    // A button by its name or text, else by a path of object names ("PagingConsole/>").
     static GameObject FindButton(string text) => EngineHost.AllObjects
-        .FirstOrDefault(go => go.activeInHierarchy && go.GetComponent<Button>() != null && (go.name == text || Label(go) == text));
+        .FirstOrDefault(go => go.activeInHierarchy && go.GetComponent<Button>() != null && (go.name == text || Label(go) == text))
+        ?? (text.Contains('/') && GameObject.Find(text) is GameObject go && go.GetComponent<Button>() != null ? go : null);
 
     // What the pointer goes over: a button by its text or name, else any object by name.
     static GameObject Target(string text) => FindButton(text) ?? Find(text) ?? throw new ArgumentException("no object '" + text + "'");

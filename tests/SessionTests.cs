@@ -67,9 +67,11 @@ public class SessionTests : AppTest
         Assert.NotNull(Obj("ConsoleConnessione"));
         Assert.Null(Obj("ConsoleInizio"));
         Assert.Equal("1/2", Label("PagineConsole")); // every machine, 25 a page
-        Obj("PagingConsole/>").GetComponent<Button>().Click();
+        Run("click PagingConsole/>"); // "click >" would reach the catalogue's button
         Assert.Equal("2/2", Label("PagineConsole"));
         Assert.Null(Obj("GruppoConsole"));
+        Run("click PagingConsole/<");
+        Assert.Equal("1/2", Label("PagineConsole"));
         Run("click Accetta");
         Assert.Null(Obj("ConsoleConnessione"));
         Assert.NotNull(Obj("ConsoleRichiesta"));
