@@ -16,6 +16,6 @@ if /usr/bin/python3 -c "import pyftpdlib" 2>/dev/null; then
   sh stubs/ftp-server.sh 21 2>/dev/null &
   pids="$pids $!"
 fi
-trap 'kill $pids 2>/dev/null' EXIT
+trap 'kill $pids 2>/dev/null || true' EXIT # a server that already stopped is no failure
 sleep 1
 dotnet example/bin/Debug/net10.0/Example.dll "${1:-0}" example/licensed.txt
