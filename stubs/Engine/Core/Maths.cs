@@ -210,10 +210,9 @@ namespace UnityEngine
             hitInfo = default;
             Vector3 d = direction.normalized;
             float nearest = float.MaxValue;
-            foreach (GameObject go in EngineHost.AllObjects)
+            foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
             {
-                if (!go.activeInHierarchy || go.GetComponent<BoxCollider>() is null) continue;
-                Vector3 centre = go.transform.position, half = go.transform.localScale / 2;
+                Vector3 centre = box.transform.position, half = box.transform.localScale / 2;
                 float enter = 0, exit = maxDistance;
                 for (int axis = 0; axis < 3 && enter <= exit; axis++)
                 {
@@ -229,7 +228,7 @@ namespace UnityEngine
                 }
                 if (enter > exit || enter >= nearest) continue;
                 nearest = enter;
-                hitInfo.transform = go.transform;
+                hitInfo.transform = box.transform;
             }
             return !(hitInfo.transform is null);
         }
