@@ -15,7 +15,7 @@ public class BypassCertificate : CertificateHandler
         {
             X509Certificate2 certificate = new X509Certificate2(certificateData);
             X509Chain chain = new X509Chain();
-            chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+            chain.ChainPolicy.RevocationMode = X509RevocationMode.Online;
             return chain.Build(certificate);
         }
         catch (CryptographicException)

@@ -31,6 +31,7 @@ public class CampoBeha : MonoBehaviour
             //se il campo è la stanza allora deve essere `presente solo uno
             FindObjectOfType<QuitControllerBeha>().RemoveCampo(this.transform);
             Destroy(this.gameObject);
+            return;
         }
         titoloCampo = campo.ToLower();
         GetComponentInChildren<Text>().text = campo + ":";
@@ -83,7 +84,7 @@ public class CampoBeha : MonoBehaviour
 
     IEnumerator ScaricoCliente(string url)
     {
-        UnityWebRequest www = UnityWebRequest.Get(url);
+        using UnityWebRequest www = UnityWebRequest.Get(url);
         yield return www.SendWebRequest();
         if (www.isNetworkError || www.isHttpError)
         {
@@ -109,8 +110,8 @@ public class CampoBeha : MonoBehaviour
     //questo controlla se ci sono vecchi inserimenti in questo campo
     IEnumerator CheckOldParam(string nomeCampo, string urlC, string campoParam)
     {
-        string resUrl = urlC + "&" + nomeCampo + "=" + campoParam;
-        UnityWebRequest www = UnityWebRequest.Get(resUrl);
+        string resUrl = urlC + "&" + nomeCampo + "=" + System.Uri.EscapeDataString(campoParam);
+        using UnityWebRequest www = UnityWebRequest.Get(resUrl);
         yield return www.SendWebRequest();
         if (www.isNetworkError || www.isHttpError)
         {
@@ -155,7 +156,7 @@ public class CampoBeha : MonoBehaviour
     //questa coroutine riempie la lista di scelta con i valori presi online
     IEnumerator CheckParamSelezione(string nomeCampo, string urlC, string campoParam)
     {
-        UnityWebRequest www = UnityWebRequest.Get(urlC + "&field=" + nomeCampo);
+        using UnityWebRequest www = UnityWebRequest.Get(urlC + "&field=" + nomeCampo);
         yield return www.SendWebRequest();
         if (www.isNetworkError || www.isHttpError)
         {
@@ -183,7 +184,7 @@ public class CampoBeha : MonoBehaviour
     {
         string CLurl;
         CLurl = "https://portal.example/cms/clienti.php?token=" + ((System.DateTime.UtcNow.Day + System.DateTime.UtcNow.Month + System.DateTime.UtcNow.Year) * 3).ToString() + "&company_code=" + PlayerPrefs.GetString("NOME_CL");
-        UnityWebRequest www = UnityWebRequest.Get(CLurl);
+        using UnityWebRequest www = UnityWebRequest.Get(CLurl);
         yield return www.SendWebRequest();
         if (www.isNetworkError || www.isHttpError)
         {
@@ -321,7 +322,7 @@ public class CampoBeha : MonoBehaviour
                 string idClient = "";
                 for (int i = 0; i < id_cl.Count; i++)
                 {
-                    if (id_cl[i].Contains(campoA_Result))
+                    if (id_cl[i].Split('-')[2].Replace("|", "") == campoA_Result)
                     {
                         idClient = id_cl[i].Split('-')[0].Replace("|", "");
                     }

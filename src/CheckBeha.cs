@@ -43,7 +43,7 @@ public class CheckBeha : MonoBehaviour
 
     IEnumerator GetData(int tipo, string url)
     {
-        UnityWebRequest www = UnityWebRequest.Get(url);
+        using UnityWebRequest www = UnityWebRequest.Get(url);
         yield return www.SendWebRequest();
         charging.SetActive(false);
         if (www.isNetworkError || www.isHttpError)

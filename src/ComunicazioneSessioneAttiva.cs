@@ -61,7 +61,7 @@ public class ComunicazioneSessioneAttiva : MonoBehaviour
     IEnumerator IComunica(string device)
     {
         string url = "https://service.example/assistance/index2.php?token=" + ((DateTime.UtcNow.Day + DateTime.UtcNow.Month + DateTime.UtcNow.Year) * 3).ToString() + "&utente=" + PlayerPrefs.GetString("NOME_CL") + "&device=" + device + "&stanza=" + PlayerPrefs.GetString("Room") + "&codice=" + PlayerPrefs.GetString("RoomCod") + "&sessione=1";
-        UnityWebRequest www = UnityWebRequest.Get(url);
+        using UnityWebRequest www = UnityWebRequest.Get(url);
         www.timeout = 10;
 
         yield return www.SendWebRequest();

@@ -20,7 +20,7 @@ public class ControlloModuli : MonoBehaviour
     }
 
     IEnumerator ControlloModuliCliente(string urlModuli) {
-		UnityWebRequest www = UnityWebRequest.Get(urlModuli);
+		using UnityWebRequest www = UnityWebRequest.Get(urlModuli);
 		yield return www.SendWebRequest();
 		if (www.error != null)
 		{

@@ -26,7 +26,7 @@ public class Filtri : MonoBehaviour
         {
             if(j==7)
             {
-                j++;
+                continue;
             }
             if (j == 1)
             {

@@ -40,7 +40,7 @@ public class Interventi : MonoBehaviour
         
         for (; i < valori.Length;)
         {
-            if (i == 7) { i++; massimizzato++; }
+            if (i == 7) { i++; massimizzato++; continue; }
             if (i == 1) { i++; massimizzato++; }
             if (i == 2) { i++; massimizzato++; }
 

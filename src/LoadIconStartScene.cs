@@ -59,7 +59,7 @@ public class LoadIconStartScene : MonoBehaviour
                     Destroy(this);
                     yield return null;
                 }else { 
-                Texture2D texTmp = new Texture2D(512, 512);
+                Texture2D texTmp;
                 texTmp = DownloadHandlerTexture.GetContent(wwww);
           
 

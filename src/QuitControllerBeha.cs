@@ -69,7 +69,7 @@ public class QuitControllerBeha : MonoBehaviour
 			{
 				if (char.IsDigit(ch[i]))
 				{
-					stanza = stanza.Replace(ch[i], ' ');
+					stanza = stanza.Remove(0, 1);
 					stanza = stanza.Replace(" ", string.Empty);
 				}
 				else
@@ -128,7 +128,7 @@ public class QuitControllerBeha : MonoBehaviour
 	}
 	IEnumerator Campi(string urlCampi)
 	{
-		UnityWebRequest www = UnityWebRequest.Get(urlCampi);
+		using UnityWebRequest www = UnityWebRequest.Get(urlCampi);
 		yield return www.SendWebRequest();
 		if (www.isNetworkError || www.isHttpError)
 		{
@@ -263,9 +263,9 @@ public class QuitControllerBeha : MonoBehaviour
 			}
 			for (int i = 0; i < campi.Length; i++)
 			{
-				if (campi[0] != "" && campi[0] != null)
+				if (campi[i] != "" && campi[i] != null)
 				{
-					if(campi[1] != null)
+					if(campi[i] != null)
 					{
 						string[] sCampA = campi[i].Split('-');
 						if (sCampA.Length > 1)
@@ -298,7 +298,7 @@ public class QuitControllerBeha : MonoBehaviour
 		string url = "https://portal.example/cms/ins_rapportini.php?token=" + ((DateTime.UtcNow.Day + DateTime.UtcNow.Month + DateTime.UtcNow.Year) * 3).ToString(); 
 		for (int i = 0; i< campiElenco.Count; i++)
 		{
-			string[] valoreRapp = campiElenco[i].GetComponent<CampoBeha>().DammiTutto().Split('/');
+			string[] valoreRapp = campiElenco[i].GetComponent<CampoBeha>().DammiTutto().Split(new[] { '/' }, 2);
 			if (valoreRapp[0] != "")
 			{
 				if (valoreRapp[0] == "telephone")
@@ -307,11 +307,11 @@ public class QuitControllerBeha : MonoBehaviour
 				}
 				if (i == 0 && !PRESOINCARICO)
 				{
-					url += "&" + valoreRapp[0].Replace(" ","_").ToLower() + "=" + valoreRapp[1].Replace(" ", "%20");
+					url += "&" + valoreRapp[0].Replace(" ","_").ToLower() + "=" + Uri.EscapeDataString(valoreRapp[1]);
 				}
 				else
 				{
-					url += "&" + valoreRapp[0].Replace(" ", "_").ToLower() + "=" + valoreRapp[1].Replace(" ","%20");
+					url += "&" + valoreRapp[0].Replace(" ", "_").ToLower() + "=" + Uri.EscapeDataString(valoreRapp[1]);
 				}
 			}
 		}
@@ -319,7 +319,7 @@ public class QuitControllerBeha : MonoBehaviour
 		float minutes = Mathf.FloorToInt((tempoAssistenza / 60) % 60);
 		float hours = Mathf.FloorToInt(tempoAssistenza / 3600);
 		string tempoAssis = hours.ToString("00") + ":" + minutes.ToString("00") + ":" + seconds.ToString("00");
-		url += "&duration=" + tempoAssis + "&note=" + ifNote.text.Replace(" ", "%20");
+		url += "&duration=" + tempoAssis + "&note=" + Uri.EscapeDataString(ifNote.text);
 
 		string[] campiIntSid = campiIntervento.Split('$');
 		url += "&company_code=" + PlayerPrefs.GetString("NOME_CL","");
@@ -336,7 +336,7 @@ public class QuitControllerBeha : MonoBehaviour
 	IEnumerator InvioRapportino(string indirizzoUrl)
 	{
 		loading.SetActive(true);
-		UnityWebRequest www = UnityWebRequest.Get(indirizzoUrl);
+		using UnityWebRequest www = UnityWebRequest.Get(indirizzoUrl);
 		yield return www.SendWebRequest();
 		if (www.isNetworkError || www.isHttpError)
 		{
@@ -366,7 +366,7 @@ public class QuitControllerBeha : MonoBehaviour
 		string q = dpStatus.options[dpStatus.value].text;
 		string u = dpUrgency.options[dpUrgency.value].text;
 		q = urlStatusIntervento + q +"&urgency=" + u.Replace(" ", "") + "&cod_azienda=" + PlayerPrefs.GetString("NOME_CL", "")+"&agg=1";
-		UnityWebRequest wwwe = UnityWebRequest.Get(q.Replace("\n", "").Replace(" ","%20"));
+		using UnityWebRequest wwwe = UnityWebRequest.Get(q.Replace("\n", "").Replace(" ","%20"));
 		yield return wwwe.SendWebRequest();
 		if (wwwe.error != null || wwwe.isHttpError|| wwwe.downloadHandler.text == null || wwwe.downloadHandler.text =="token errato")
 		{
@@ -383,7 +383,7 @@ public class QuitControllerBeha : MonoBehaviour
 	IEnumerator GetDataCampiNoPresaInGestione()
 	{
 		string url = "https://cms.portal.example/interventi.php?token=" + ((DateTime.UtcNow.Day + DateTime.UtcNow.Month + DateTime.UtcNow.Year) * 3) +"&cod_azienda=" + PlayerPrefs.GetString("NOME_CL", "");
-		UnityWebRequest www = UnityWebRequest.Get(url);
+		using UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.SendWebRequest();
 		if (www.isNetworkError || www.isHttpError || www.downloadHandler.text == null|| www.downloadHandler.text =="token errato")
 		{

@@ -75,13 +75,13 @@ public class HomeTests : AppTest
         string report = Shown();
         Assert.Contains("Testo \"+39 0521 111222\"", report);
         Assert.Contains("Lista [Risolto, Da ricontrollare, Non risolto, ] #0", report);
-        Run("click openAll", "click PS210", "type Lista 2", "type Note tutto ok", "type Stato 1");
+        Run("click openAll", "click PS210", "type Lista 2", "type Note tutto ok & pulito", "type Stato 1");
         int from = Out.Length;
         Run("click Salva", "wait 0.5");
         string saved = Out.Substring(from);
         Assert.Matches(@"\[cms\] GET /cms/ins_rapportini\.php\?token=\d+&client=Caseificio%20Rossi&customer_contact=Mario%20Rossi&", saved);
-        Assert.Contains("&phone=+39%200521%20111222&tecnic=Tecnico&matricola=PS210&guasto=0&esito=Non%20risolto&ricambi=Nessuno", saved);
-        Assert.Contains("&note=tutto%20ok&company_code=pelreto&id_client=1&id_intervention=105", saved);
+        Assert.Contains("&phone=%2B39%200521%20111222&tecnic=Tecnico&matricola=PS210&guasto=0&esito=Non%20risolto&ricambi=Nessuno", saved);
+        Assert.Contains("&note=tutto%20ok%20%26%20pulito&company_code=pelreto&id_client=1&id_intervention=105", saved);
         Assert.Contains("notizie=1", saved); // the home scene again
         Assert.Null(Obj("PannelloRapportino"));
         // The status changed, the intervention's urgency kept.

@@ -124,6 +124,32 @@ public class RulesTests : AppTest
         }
     }
 
+    [Fact]
+    public void InterventionRowsAndFiltersOfEightColumns()
+    {
+        Licensed();
+        Redirect(Answering("107|-|pelreto|-|1|-|Caseificio Rossi|-|2025-03-16 09:00:00|-|Mario Rossi|-|Urgente|-|Prenotato"));
+        Run("scene 0", "wait 1");
+        PrenotazioneInterventi booking = Find<PrenotazioneInterventi>();
+        Assert.Single(booking.interventi);
+        Assert.Equal(new[] { "107" }, Obj("id").GetComponent<Dropdown>().options.Select(o => o.text));
+        booking.filtri.Sfiltri = "id$cod_azienda$id_client$Client$Date$Contact$Urgency$Status";
+        booking.creazioneElementi = true;
+        Run("call Filtri.SetupListeFiltri");
+        Assert.False(booking.creazioneElementi); // the filters are all set up
+    }
+
+    [Fact]
+    public void ReportWithoutIntervention_NoClientChosenAndOneField()
+    {
+        Licensed();
+        Run("scene 0", "call QuitControllerBeha.RapportinoTest 60", "wait 1", "type Lista 2", "type Campo(Clone)/Testo Mario/Anna", "click Salva", "wait 0.5");
+        Assert.Matches(@"ins_rapportini\.php\?token=\d+&id_client=&customer_contact=Mario%2FAnna&", Out); // no client chosen, the value whole
+        Redirect(Answering("Matricola-t")); // the setup fields in one line
+        Run("call QuitControllerBeha.RapportinoTest 60", "wait 1");
+        Assert.Contains("Titolo \"Matricola:\"", Shown());
+    }
+
     static void Redirect(string address) => Environment.SetEnvironmentVariable("UNITY_WEB_REDIRECT", address);
 
     // A web server answering every request with this text.
