@@ -32,8 +32,9 @@ public class CanvasSampleOpenFileImage : MonoBehaviour, IPointerDownHandler
 
     IEnumerator OutputRoutine(string url)
     {
-        var loader = new WWW(url);
+        using var loader = new WWW(url);
         yield return loader;
+        Destroy(output.texture);
         output.texture = loader.texture;
     }
 }

@@ -32,7 +32,7 @@ public class CanvasSampleOpenFileText : MonoBehaviour, IPointerDownHandler
 
     IEnumerator OutputRoutine(string url)
     {
-        var loader = UnityWebRequest.Get(url);
+        using var loader = UnityWebRequest.Get(url);
         yield return loader.SendWebRequest();
         output.text = loader.downloadHandler.text;
     }

@@ -40,7 +40,7 @@ public class CanvasSampleOpenFileTextMultiple : MonoBehaviour, IPointerDownHandl
         string outputText = "";
         for (int i = 0; i < urlArr.Length; i++)
         {
-            var loader = UnityWebRequest.Get(urlArr[i]);
+            using var loader = UnityWebRequest.Get(urlArr[i]);
             yield return loader.SendWebRequest();
             outputText += loader.downloadHandler.text;
         }

@@ -24,7 +24,7 @@ public class FTP_Uploader : MonoBehaviour
     {
         ftp ftpClient = new ftp(url, user, password);
         string formato = Path.GetExtension(path);
-        switch (formato)
+        switch (formato.ToLower())
         {
             case ".pdf":
                 i = 2;

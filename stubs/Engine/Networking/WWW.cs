@@ -3,7 +3,7 @@ using UnityEngine.Networking;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, System.IDisposable
     {
         readonly UnityWebRequest request;
 
@@ -15,5 +15,6 @@ namespace UnityEngine
 
         public override bool keepWaiting => !request.isDone;
         public Texture2D texture => DownloadHandlerTexture.GetContent(request);
+        public void Dispose() => request.Dispose();
     }
 }

@@ -22,7 +22,7 @@ namespace Paroxe.PdfRenderer.Examples
 
         IEnumerator Scarica(string urlDaChiamare)
         {
-            UnityWebRequest www = UnityWebRequest.Get(urlDaChiamare);
+            using UnityWebRequest www = UnityWebRequest.Get(urlDaChiamare);
             www.timeout = 10;
             yield return www.SendWebRequest();
 
