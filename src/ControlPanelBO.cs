@@ -140,7 +140,7 @@ public class ControlPanelBO : MonoBehaviour
 
     public void RimuoviNomeElenco(string uid)
     {
-        int indexRemove = uidPersone.IndexOf(uid);
+        int indexRemove = nomiPersone.FindIndex(MyObject => MyObject.name == uid); //POSIZIONE NELL'ELENCO DEI NOMI, CHE PUO' AVERE UN ORDINE DIVERSO DA QUELLO DEGLI UID
         if (indexRemove < 0)
         {
             if (GameObject.Find(uid) != null)
@@ -248,7 +248,7 @@ public class ControlPanelBO : MonoBehaviour
             //caso in cui c'è piì gente nella lista della interna
             if (nomiPersone.Count > nomiPersoneInt.Count)
             {
-                var diff = np.Except(npul).ToList();
+                var diff = np.Where(x => !npul.Any(y => y.Split(':')[0] == x.Split(':')[0])).ToList(); //CONFRONTO SOLO I NOMI: LE DUE LISTE POSSONO AVERE ORDINI DIVERSI
                 foreach (var item in diff)
                 {
                     var codeID = item.Split(':')[1];
@@ -266,7 +266,7 @@ public class ControlPanelBO : MonoBehaviour
             }
             else
             {
-                var diff = npul.Except(np).ToList();
+                var diff = npul.Where(x => !np.Any(y => y.Split(':')[0] == x.Split(':')[0])).ToList(); //CONFRONTO SOLO I NOMI
                 foreach (var item in diff)
                 {
                     GameObject rm = GameObject.Find(item.Split(':')[0]);

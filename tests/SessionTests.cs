@@ -140,6 +140,11 @@ public class SessionTests : AppTest
         Run("timescale 50", "wait 160");
         Assert.Contains("[call] -> END", Out);
         Assert.NotNull(Obj("Login"));
+        // Names greeted in another order than the joins, one user not greeted yet: a leave removes that user alone.
+        Run("timescale 1", "scene 1", "join U2", "join U3", "join U4", "send U4 CIAO:Anna:U4:Tecnico", "send U2 CIAO:Luca:U2:Tecnico", "leave-call U2", "wait 0.5");
+        Assert.Null(Obj("Partecipanti/U2"));
+        Assert.NotNull(Obj("Partecipanti/U4"));
+        Assert.NotNull(Obj("ContenitoreVideo/U4"));
     }
 
     [Fact]
