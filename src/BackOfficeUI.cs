@@ -27,7 +27,7 @@ public class BackOfficeUI : MonoBehaviour
     public TextMeshProUGUI TestoCalls;//TESTO CALL
     private string urlCliente;//URL DEL CLIENTE
     private string urlControlli;
-    private string urlClientiInstallatidelCliente; //URL DEI CLIENTI
+    private string urlClientiInstallatidelCliente = ""; //URL DEI CLIENTI ("" = NESSUN CLIENTE SCELTO)
     private string urlMacchina; //URL DELL'INSTALLATO
     private string nomeMacchinaSelezionata;
     private string urlFile;//URL DEL FILE
@@ -541,7 +541,7 @@ public class BackOfficeUI : MonoBehaviour
         penultimoUrl = ultimoUrl;
         ultimoUrl = urlMacchina;
 
-        StartCoroutine(GetInfo(urlMacchina, status,0));
+        StartCoroutine(GetInfo(urlMacchina, 2,0)); //2 = CONTENUTI DELLA MACCHINA, DA QUALUNQUE SCHERMATA (ANCHE COL QR)
     }
 
     public void ChiamaBottoneFiles(string nomiFiles, int tipoFile) //PRENDE IL NOME DEI FILE 

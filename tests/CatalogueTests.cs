@@ -152,9 +152,11 @@ public class CatalogueTests : AppTest
     [Fact]
     public void Job13_QrNamesAMachine()
     {
-        Session();
+        Licensed();
         Screen("Pastorizzatore\n");
-        Run("click QR");
+        Run("scene 0", "scene 1", "click QR"); // no customer chosen yet, before MeetingT lists every machine
+        Assert.Contains("\"Contents\"", Shown());
+        Run("wait 2", "click QR");
         string contents = Shown();
         Assert.Contains("\"Contents\"", contents);
         Assert.Contains("\"Images\"", contents);
