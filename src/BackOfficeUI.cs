@@ -325,6 +325,7 @@ public class BackOfficeUI : MonoBehaviour
         List<string> versioneNomiLinks = new List<string>();
         for (int i = 0; i < files.Length; i++)
         {
+            if (files[i] == "") { continue; } //RIGA VUOTA (ES. A CAPO FINALE)
             string[] mtx = files[i].Split(',');
             versioneNomiLinks.Add(mtx[1]);
             urlDelleLink.Add(mtx[0]);
@@ -1069,6 +1070,7 @@ public class BackOfficeUI : MonoBehaviour
                 }
             }
             pagineTot = ScrollView.Count;
+            pagina = 0;
             multiPagining[1].GetComponent<TextMeshProUGUI>().text = "1/" + pagineTot;
             multiPagining[0].SetActive(true);
             charging.SetActive(false);

@@ -91,6 +91,13 @@ public class CatalogueTests : AppTest
         Assert.DoesNotContain("RicercaGroup", restored);
         Assert.Contains("\"Frantoio 05\"", restored);
         Assert.Contains("Pagine \"1/2\"", restored);
+        // Paged search results, then the list restored: its pages from the first.
+        Run("call BackOfficeUI.Ricerca Frantoio", "call BackOfficeUI.CambioPagina true");
+        Find<BackOfficeUI>().Ricerca("");
+        Run("wait 0.1", "call BackOfficeUI.CambioPagina true");
+        string second = Shown();
+        Assert.Contains("Pagine \"2/2\"", second);
+        Assert.DoesNotContain("\"Pastorizzatore\"", second);
     }
 
     [Fact]
