@@ -19,6 +19,7 @@ public class MouseBeha : MonoBehaviour, IPointerExitHandler, IPointerEnterHandle
     bool b;
     VideoPlayer vp;
     RawImage mr;
+    UnityWebRequest uwrInCorso; //RICHIESTA DELL'IMMAGINE IN CORSO
     void Start()
     {
         
@@ -35,6 +36,7 @@ public class MouseBeha : MonoBehaviour, IPointerExitHandler, IPointerEnterHandle
     public void OnPointerExit(PointerEventData eventData)
     {
         StopAllCoroutines();
+        uwrInCorso?.Dispose(); //LA COROUTINE FERMATA NON CHIUDE IL SUO USING
         if(vp.isPlaying)
         {
             vp.Stop();
@@ -63,13 +65,13 @@ public class MouseBeha : MonoBehaviour, IPointerExitHandler, IPointerEnterHandle
     {
         using (UnityWebRequest uwr = UnityWebRequestTexture.GetTexture(url))
         {
+            uwrInCorso = uwr;
             yield return uwr.SendWebRequest();
             if (uwr.error != null || uwr.downloadHandler.text=="token errato")
             {
                 yield break;
             }
-            Texture2D t = new Texture2D(680, 420);
-            t = DownloadHandlerTexture.GetContent(uwr);
+            Texture2D t = DownloadHandlerTexture.GetContent(uwr);
             uwr.Dispose();
             MI(t);
             
@@ -78,6 +80,7 @@ public class MouseBeha : MonoBehaviour, IPointerExitHandler, IPointerEnterHandle
     }
     void MI(Texture2D t)
     {
+        if (mr.texture is Texture2D) { Destroy(mr.texture); } //LIBERO L'IMMAGINE SCARICATA PRIMA
         mr.texture = t;
     }
     void Update()

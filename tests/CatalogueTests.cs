@@ -129,8 +129,11 @@ public class CatalogueTests : AppTest
         RawImage preview = Obj("PannelloAnteprima").GetComponent<RawImage>();
         Assert.True(preview.enabled);
         Assert.NotNull(preview.texture);
+        Texture first = preview.texture;
         Run("leave Vista frontale");
         Assert.False(preview.enabled);
+        Run("hover Vista frontale");
+        Assert.True(first == null && preview.texture != null); // the earlier download released
     }
 
     [Fact]
