@@ -813,7 +813,7 @@ public class BackOfficeUI : MonoBehaviour
     public void InvioPDFConPagina() //INVIA LA ROBA AD ARCORE PER QUANDO VIENE SCEOLTO IL PDF
     {
         string UrlDaInviare = PDFUrl;
-        int pagInviox = int.Parse(pagPDF.text) - 1;
+        int pagInviox = int.TryParse(pagPDF.text, out int pagScritta) ? pagScritta - 1 : 0; //PAGINA VUOTA O NON NUMERICA = PRIMA PAGINA
         if (pagInviox < 0) { pagInviox = 0; }
         GM.SendUrPDF("pd:" + pagInviox.ToString() + "&" + UrlDaInviare);
         pdfView.gameObject.SetActive(false);
@@ -1033,7 +1033,7 @@ public class BackOfficeUI : MonoBehaviour
             {
                 for (int i = 0; i < listaRicerca.Count; i++) //SPOSTO I BOTTONI TROVATI
                 {
-                    GameObject clone = listaParentiePos[i].bottone; //RIASSEGNO BOTTONI ALTRIMENTI SI SPOSTA IN MODO RANDOM
+                    GameObject clone = listaRicerca[i]; //BOTTONI IN ORDINE ALFABETICO
                     clone.transform.SetParent(gruppiRicerca[cont2].transform);
                     clone.transform.position = startButtonPos.position + new Vector3(0, spz, 0);
                     cont++;
@@ -1080,7 +1080,7 @@ public class BackOfficeUI : MonoBehaviour
 
     static int CompareListByName(GameObject i1, GameObject i2) //ORDINA LISTA ALFABETICAMENTE
     {
-        return i1.name.CompareTo(i2.name);
+        return i1.GetComponentInChildren<TextMeshProUGUI>().text.CompareTo(i2.GetComponentInChildren<TextMeshProUGUI>().text); //PER TESTO: IL NOME DEL BOTTONE NON E' IL SUO TESTO
     }
 
     private void RisistemaBottoni() //RISISTEMA BOTTONI DA GRUPPI RICERCA VERSO GRUPPI
@@ -1118,7 +1118,7 @@ public class BackOfficeUI : MonoBehaviour
             charging.SetActive(true);
 
 
-            UnityWebRequest www = UnityWebRequest.Get(url);
+            using UnityWebRequest www = UnityWebRequest.Get(url);
             yield return www.SendWebRequest();
 
             if (www.isNetworkError || www.isHttpError)
@@ -1190,10 +1190,10 @@ public class BackOfficeUI : MonoBehaviour
 
     IEnumerator CallLastUrl() //RICHIAMA PENULTIMO URL
     {
-        if (!abilitatoCMS) { yield return null; }
+        if (!abilitatoCMS) { yield break; }
         string rispCall = "";
 
-        UnityWebRequest www = UnityWebRequest.Get(penultimoUrl);
+        using UnityWebRequest www = UnityWebRequest.Get(penultimoUrl);
         yield return www.SendWebRequest();
 
         if (www.isNetworkError || www.isHttpError)
@@ -1243,7 +1243,7 @@ public class BackOfficeUI : MonoBehaviour
         string urla = urlControlli + nomeMacchinaSelezionata.Replace("\n", "").Replace("\r", "") + "&check=1";
 
         Debug.Log("Chiamata Controllo Componenti " + urla);
-        UnityWebRequest www = UnityWebRequest.Get(urla);
+        using UnityWebRequest www = UnityWebRequest.Get(urla);
         yield return www.SendWebRequest();
 
         if (www.isNetworkError || www.isHttpError)
@@ -1362,6 +1362,7 @@ public class BackOfficeUI : MonoBehaviour
         LastTex.Apply();
         byte[] bytes;
         bytes = LastTex.EncodeToPNG();
+        Destroy(LastTex); //LA TEXTURE NON SERVE PIU'
         File.WriteAllBytes(Application.persistentDataPath + "/Imm.png", bytes);
         yield return new WaitForEndOfFrame();
         loading.SetActive(true);
