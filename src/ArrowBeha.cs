@@ -31,6 +31,7 @@ public class ArrowBeha : MonoBehaviour
         }
 
         Vector3 screenPos = cam.WorldToScreenPoint(Target.transform.position);
+        screenPos.z = rt.position.z; //LA PROFONDITA' NON FA PARTE DELLA DIREZIONE SULLO SCHERMO
 
         if (screenPos.x >= (dimX/3) && screenPos.x <= (dimX - dimX/4) && screenPos.y >= 0 && screenPos.y <= dimY)
         {

@@ -31,7 +31,7 @@ public class Drawer : MonoBehaviour
     {
         bool accettaTutti = true;
         bool toccoAttivo = false;
-        if(Input.touchCount<0)
+        if(Input.touchCount>0)
         {
             Touch touch = Input.GetTouch(0);
             if (touch.phase == TouchPhase.Moved && puoDisegnare)

@@ -75,7 +75,7 @@ public class Messaging : MonoBehaviour
             z = 3;
             for (; z < s.Length; z++)
             {
-                scrittaMessaggio += s[z];
+                scrittaMessaggio += "&" + s[z]; //IL TESTO CONTENEVA IL SEPARATORE
             }
         }
         tmp.text = scrittaMessaggio;

@@ -71,7 +71,7 @@ public class RecController : MonoBehaviour
 	void FINEREC()
 	{
 		btRec.interactable = true;
-		tx.GetComponent<TextMesh>().text = "Video saved at " + System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/VideoRecordERA/" + System.DateTime.Now.ToString("dd-MM-yyyy") + "/";
+		tx.GetComponent<TextMesh>().text = "Video saved at " + VC.saveFolder; //LA CARTELLA DEL GIORNO DI INIZIO
 		tx.GetComponent<Animator>().Play("1");
 		Debug.Log("FineREC");
 		Destroy(GameObject.FindGameObjectWithTag("Recorder"));
