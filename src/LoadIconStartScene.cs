@@ -59,8 +59,7 @@ public class LoadIconStartScene : MonoBehaviour
                     Destroy(this);
                     yield return null;
                 }else { 
-                Texture2D texTmp;
-                texTmp = DownloadHandlerTexture.GetContent(wwww);
+                Texture2D texTmp = DownloadHandlerTexture.GetContent(wwww);
           
 
 
