@@ -11,7 +11,7 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        // The locale the code's number parsing expects.
+        // An Italian device's locale, as the program's users have (a pointer's size goes out as 0,5).
         CultureInfo italian = CultureInfo.GetCultureInfo("it-IT");
         CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = italian;
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = italian;

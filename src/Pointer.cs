@@ -1,6 +1,7 @@
 using System.Security.Policy;
 using System.Runtime.Remoting.Messaging;
 using System;
+using System.Globalization;
 using System.Net.Sockets;
 using Color = UnityEngine.Color;
 using UnityEngine;
@@ -54,7 +55,7 @@ public class Pointer : MonoBehaviour
     public void Riposiziona(string pos)
     {
         string[] spos = pos.Split(':');
-        float valrsl= float.Parse(spos[1].Replace('.', ','));
+        float valrsl= float.Parse(spos[1].Replace(',', '.'), CultureInfo.InvariantCulture);
         Vector3 causa3;
         if (valueRic != valrsl)
         {
@@ -81,9 +82,9 @@ public class Pointer : MonoBehaviour
 
         // store as a Vector3
         Vector3 result = new Vector3(
-            float.Parse(sArray[0].Replace('.', ',')),
-            float.Parse(sArray[1].Replace('.', ',')),
-            float.Parse(sArray[2].Replace('.', ',')));
+            float.Parse(sArray[0], CultureInfo.InvariantCulture),
+            float.Parse(sArray[1], CultureInfo.InvariantCulture),
+            float.Parse(sArray[2], CultureInfo.InvariantCulture));
         if (Application.platform == RuntimePlatform.Android)
         {
             result.Scale(new Vector3(0.1f, 0.1f, 0.1f));

@@ -1,3 +1,4 @@
+using System.Globalization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -205,6 +206,10 @@ public class SessionTests : AppTest
         Run("send U1 Pointer:(1.00, 2.00, 3.00):0.5");
         Assert.Equal(new Vector3(1, 2, 3), Obj("PointerSfera").transform.position);
         Assert.Equal(new Vector3(0.5f, 0.5f, 0.5f), Obj("PointerSfera").transform.localScale);
+        CultureInfo.CurrentCulture = new CultureInfo("en-US"); // a device whose decimal separator is a dot
+        Run("send U1 Pointer:(1.50, 2.00, 3.00):0,25");
+        Assert.Equal(new Vector3(1.5f, 2, 3), Obj("PointerSfera").transform.position);
+        Assert.Equal(new Vector3(0.25f, 0.25f, 0.25f), Obj("PointerSfera").transform.localScale);
         Run("type DimensionePointer 2");
         Assert.Equal(new Vector3(2, 2, 2), Obj("PointerSfera").transform.localScale);
     }
