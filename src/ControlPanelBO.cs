@@ -56,19 +56,19 @@ public class ControlPanelBO : MonoBehaviour
 
     public void GestisciString(string data)
     {
-        string[] trr = data.Split(':');
-        switch (trr[0])
+        string[] parti = data.Split(':');
+        switch (parti[0])
         {
             case "CIAO":
-                string lol = "";
-                if (trr.Length > 3)
+                string ruolo = "";
+                if (parti.Length > 3)
                 {
-                    lol = trr[3];
+                    ruolo = parti[3];
                 }
-                AggiungiNomeElenco(trr[1], trr[2], lol);
+                AggiungiNomeElenco(parti[1], parti[2], ruolo);
                 break;
             case "ADDIO":
-                RimuoviNomeElenco(trr[2]);
+                RimuoviNomeElenco(parti[2]);
                 break;
             default:
                 Debug.LogWarning("BOH");

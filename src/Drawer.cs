@@ -64,14 +64,12 @@ public class Drawer : MonoBehaviour
             List<string> pos = new List<string>();
             if (TR.positionCount > 30)
             {
-                int sceltaMolti = TR.positionCount / 30;
-                for (int i = 0; i < TR.GetPositions(new Vector3[TR.positionCount]); i += sceltaMolti)
+                int passo = TR.positionCount / 30;
+                for (int i = 0; i < TR.GetPositions(new Vector3[TR.positionCount]); i += passo)
                 {
-                    TR.GetPosition(i);
                     if (accettaTutti && primo)
                     {
-                        Vector3 idx = TR.GetPosition(i);
-                        pos.Add(idx.ToString());
+                        pos.Add(TR.GetPosition(i).ToString());
                     }
                     else
                     {
@@ -79,21 +77,19 @@ public class Drawer : MonoBehaviour
                     }
                 }
                 string s = "";
-                foreach (string idx in pos)
+                foreach (string punto in pos)
                 {
-                    s = s + idx + "&";
+                    s = s + punto + "&";
                 }
-                GM.InviaDisegno(sceltaMolti + ":" + s);
+                GM.InviaDisegno(passo + ":" + s);
             }
             else
             {
                 for (int i = 0; i < TR.GetPositions(new Vector3[TR.positionCount]); i++)
                 {
-                    TR.GetPosition(i);
                     if (accettaTutti && primo)
                     {
-                        Vector3 idx = TR.GetPosition(i);
-                        pos.Add(idx.ToString());
+                        pos.Add(TR.GetPosition(i).ToString());
                     }
                     else
                     {
@@ -101,9 +97,9 @@ public class Drawer : MonoBehaviour
                     }
                 }
                 string s = "";
-                foreach (string idx in pos)
+                foreach (string punto in pos)
                 {
-                    s = s + idx + "&";
+                    s = s + punto + "&";
                 }
                 GM.InviaDisegno("1:" + s);
             }

@@ -7,13 +7,13 @@ public class DrawerDatiRicevuti : MonoBehaviour
     Camera cam;
     List<Vector3> posizioniRicevute = new List<Vector3>();
     Transform[] posizioniMiaLinea;
-    int innt;
-    public void GetData(int i, List<Vector3> data,int parametroMoltiplicatore)
+    int mittente; //0 = OPERATORE, 1 = UTENTE REMOTO
+    public void GetData(int chi, List<Vector3> data,int parametroMoltiplicatore)
     {
         moltiplicatore = parametroMoltiplicatore/2;
         cam = GameObject.Find("Camera").GetComponent<Camera>();
         posizioniRicevute = data;
-        innt = i;
+        mittente = chi;
         DisegnaLinea();
     }
     void DisegnaLinea()
@@ -23,8 +23,7 @@ public class DrawerDatiRicevuti : MonoBehaviour
         List<Vector3> total = new List<Vector3>();
         foreach (Vector3 v3 in curvedPoints)
         {
-            Vector3 investment = transform.InverseTransformPoint(v3);
-            total.Add(investment);
+            total.Add(transform.InverseTransformPoint(v3));
         }
 
         LineRenderer LR = GetComponent<LineRenderer>();
@@ -37,7 +36,7 @@ public class DrawerDatiRicevuti : MonoBehaviour
                 GetComponent<AutoDestruct>().d = false;
                 Destroy(GetComponent<AutoDestruct>());
                 transform.parent = hit.transform;
-                if (innt == 0)
+                if (mittente == 0)
                 {
                     LR.startColor = Color.green;
                     LR.endColor = Color.green;
@@ -50,7 +49,7 @@ public class DrawerDatiRicevuti : MonoBehaviour
             }
             else
             {
-                if (innt == 0)
+                if (mittente == 0)
                 {
                     LR.startColor = Color.green;
                     LR.endColor = Color.green;
@@ -64,7 +63,7 @@ public class DrawerDatiRicevuti : MonoBehaviour
         }
         else
         {
-            if (innt == 0)
+            if (mittente == 0)
             {
                 LR.startColor = Color.green;
                 LR.endColor = Color.green;

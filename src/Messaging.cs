@@ -61,8 +61,8 @@ public class Messaging : MonoBehaviour
 
         string[] s = mex.Split('&');
         GameObject go =  Instantiate(prefabTxt, chat);
-        TextMeshProUGUI ms = go.transform.GetChild(2).GetComponent<TextMeshProUGUI>();
-        ms.text = s[1].Replace("NAME=", "");
+        TextMeshProUGUI nome = go.transform.GetChild(2).GetComponent<TextMeshProUGUI>();
+        nome.text = s[1].Replace("NAME=", "");
 
         TextMeshProUGUI tmp = go.GetComponentInChildren<TextMeshProUGUI>();
         string scrittaMessaggio = "";
@@ -80,18 +80,18 @@ public class Messaging : MonoBehaviour
         }
         tmp.text = scrittaMessaggio;
         if (i == 1) {
-            ms.alignment = TextAlignmentOptions.Right;
+            nome.alignment = TextAlignmentOptions.Right;
 
             Image img = go.GetComponentInChildren<Image>();
             img.color = Color.white;
             tmp.alignment = TextAlignmentOptions.MidlineRight;
-            RectTransform rtranlegg = tmp.GetComponent<RectTransform>();
-            rtranlegg.localPosition += new Vector3(100, 0);
+            RectTransform rtTesto = tmp.GetComponent<RectTransform>();
+            rtTesto.localPosition += new Vector3(100, 0);
             RectTransform rt = img.GetComponent<RectTransform>();
             rt.localPosition += new Vector3(100, 0);
 
-            RectTransform rtll = ms.GetComponent<RectTransform>();
-            rtll.localPosition += new Vector3(276, 0);
+            RectTransform rtNome = nome.GetComponent<RectTransform>();
+            rtNome.localPosition += new Vector3(276, 0);
         }
 
     }

@@ -55,23 +55,20 @@ public class Pointer : MonoBehaviour
     public void Riposiziona(string pos)
     {
         string[] spos = pos.Split(':');
-        float valrsl= float.Parse(spos[1].Replace(',', '.'), CultureInfo.InvariantCulture);
-        Vector3 causa3;
-        if (valueRic != valrsl)
+        float dimensione = float.Parse(spos[1].Replace(',', '.'), CultureInfo.InvariantCulture);
+        if (valueRic != dimensione)
         {
-            valueRic = valrsl;
-            Vector3 posdimens = new Vector3(valrsl,valrsl,valrsl);
-            pointerInScene.transform.localScale= posdimens;
+            valueRic = dimensione;
+            pointerInScene.transform.localScale = new Vector3(dimensione, dimensione, dimensione);
         }
-        causa3 = StringToVector3(spos[0]);
-        pointerInScene.transform.position = causa3;
+        pointerInScene.transform.position = StringToVector3(spos[0]);
     }
     public static Vector3 StringToVector3(string sVector)
     {
         // Remove the parentheses
         if (sVector == null || sVector == "")
         {
-            return new Vector3(0, 0,0);
+            return Vector3.zero;
         }
         if (sVector.StartsWith("(") && sVector.EndsWith(")"))
         {
