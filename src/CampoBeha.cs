@@ -47,10 +47,10 @@ public class CampoBeha : MonoBehaviour
                 {
                     if (CampoParametriInCarico.StartsWith("TEL"))
                     {
-                        string TELVALUE = CampoParametriInCarico.Split('-')[1];
+                        string urlTelefono = CampoParametriInCarico.Split('-')[1];
                         Destroy(tipoCampo[0].transform.Find("openAll").gameObject);
                         Destroy(dpOldParam.gameObject);
-                        StartCoroutine(ScaricoCliente(TELVALUE));
+                        StartCoroutine(ScaricoCliente(urlTelefono));
 
                     }
                     else
@@ -129,17 +129,17 @@ public class CampoBeha : MonoBehaviour
                 {
                     if (ss1[i] != "" && ss1[i] != "NO")
                     {
-                        GameObject UI = Instantiate(bottoneOldParam, bottoneOldParam.transform.parent);
-                        oldParam.Add(UI);
+                        GameObject bottone = Instantiate(bottoneOldParam, bottoneOldParam.transform.parent);
+                        oldParam.Add(bottone);
                         string nomeIN = ss1[i];
                         if (nomeIN == "")
                         {
                             nomeIN = campoParam;
                         }
                         storedParam.Add(nomeIN);
-                        UI.GetComponentInChildren<Text>().text = nomeIN;
-                        UI.GetComponent<Button>().onClick.AddListener(() => setParamButton(UI.GetComponentInChildren<Text>().text));
-                        UI.SetActive(true);
+                        bottone.GetComponentInChildren<Text>().text = nomeIN;
+                        bottone.GetComponent<Button>().onClick.AddListener(() => setParamButton(bottone.GetComponentInChildren<Text>().text));
+                        bottone.SetActive(true);
                     }
                 }
             }
@@ -166,17 +166,17 @@ public class CampoBeha : MonoBehaviour
         {
             //pulizia stringhe e messa in variabili che teniamo da parte
             string[] ss1 = www.downloadHandler.text.Split('\n');
-            List<string> ttmmpp = new List<string>();
+            List<string> opzioni = new List<string>();
             foreach (var item in ss1)
             {
                 if (item != "")
                 {
-                    ttmmpp.Add(item);
+                    opzioni.Add(item);
                 }
             }
             var emptyOption = "";
-            ttmmpp.Add(emptyOption);
-            tipoCampo[1].GetComponent<Dropdown>().AddOptions(ttmmpp);
+            opzioni.Add(emptyOption);
+            tipoCampo[1].GetComponent<Dropdown>().AddOptions(opzioni);
         }
     }
 
@@ -194,21 +194,21 @@ public class CampoBeha : MonoBehaviour
         {
             //pulizia stringhe e messa in variabili che teniamo da parte
             string[] ss1 = www.downloadHandler.text.Split('\n');
-            List<string> ttmmpp = new List<string>();
+            List<string> opzioni = new List<string>();
             id_cl = new List<string>();
             for (int i = 1; i < ss1.Length; i++)
             {
                 if (ss1[i] != "")
                 {
-                    string[] me = ss1[i].Split('-');
-                    ttmmpp.Add(me[2].Replace("|", ""));
+                    string[] colonne = ss1[i].Split('-');
+                    opzioni.Add(colonne[2].Replace("|", ""));
                     id_cl.Add(ss1[i]);
                 }
 
             }
             var emptyOption = "";
-            ttmmpp.Add(emptyOption);
-            tipoCampo[1].GetComponent<Dropdown>().AddOptions(ttmmpp);
+            opzioni.Add(emptyOption);
+            tipoCampo[1].GetComponent<Dropdown>().AddOptions(opzioni);
         }
     }
 
@@ -297,19 +297,19 @@ public class CampoBeha : MonoBehaviour
 
     public string DammiTutto()
     {
-        string campoA_Result, campoB_Result;
-        campoA_Result = "";
-        campoB_Result = "";
+        string valore, risultato;
+        valore = "";
+        risultato = "";
         if (campoInt == 0)
         {
-            campoA_Result = tipoCampo[campoInt].GetComponent<InputField>().text;
+            valore = tipoCampo[campoInt].GetComponent<InputField>().text;
 
-            if (campoA_Result == "")
+            if (valore == "")
             {
-                campoA_Result = "0";
+                valore = "0";
             }
 
-            campoB_Result = titoloCampo.ToLower().Replace(" ", "_") + "/" + campoA_Result;
+            risultato = titoloCampo.ToLower().Replace(" ", "_") + "/" + valore;
         }
         else
         {
@@ -318,25 +318,25 @@ public class CampoBeha : MonoBehaviour
             if (titoloCampo == "id_client")
             {
                 Dropdown drdn = tipoCampo[campoInt].GetComponent<Dropdown>();
-                campoA_Result = drdn.options[drdn.value].text;
+                valore = drdn.options[drdn.value].text;
                 string idClient = "";
                 for (int i = 0; i < id_cl.Count; i++)
                 {
-                    if (id_cl[i].Split('-')[2].Replace("|", "") == campoA_Result)
+                    if (id_cl[i].Split('-')[2].Replace("|", "") == valore)
                     {
                         idClient = id_cl[i].Split('-')[0].Replace("|", "");
                     }
                 }
-                campoB_Result = titoloCampo.ToLower().Replace(" ", "_") + "/" + idClient;
+                risultato = titoloCampo.ToLower().Replace(" ", "_") + "/" + idClient;
             }
             else
             {
                 Dropdown drdn = tipoCampo[campoInt].GetComponent<Dropdown>();
-                campoA_Result = drdn.options[drdn.value].text;
-                campoB_Result = titoloCampo.ToLower().Replace(" ", "_") + "/" + campoA_Result;
+                valore = drdn.options[drdn.value].text;
+                risultato = titoloCampo.ToLower().Replace(" ", "_") + "/" + valore;
             }
 
         }
-        return campoB_Result.Replace("\n", "");
+        return risultato.Replace("\n", "");
     }
 }

@@ -31,7 +31,7 @@ public class Interventi : MonoBehaviour
         if (valori.Length == 0) { yield return null; }
 
         int i = 0;
-        int massimizzato = 0;
+        int colonneSaltate = 0;
         if (valori.Length >= 5)
         {
             valori[4] = valori[4].Remove(valori[4].Length - 9);
@@ -40,9 +40,9 @@ public class Interventi : MonoBehaviour
         
         for (; i < valori.Length;)
         {
-            if (i == 7) { i++; massimizzato++; continue; }
-            if (i == 1) { i++; massimizzato++; }
-            if (i == 2) { i++; massimizzato++; }
+            if (i == 7) { i++; colonneSaltate++; continue; }
+            if (i == 1) { i++; colonneSaltate++; }
+            if (i == 2) { i++; colonneSaltate++; }
 
             GameObject obj = Instantiate(campo, this.transform);
             obj.name = valori[i];
@@ -52,7 +52,7 @@ public class Interventi : MonoBehaviour
 
          
             
-            if(i == 0) { obj.AddComponent<Button>().onClick.AddListener(delegate { pi.ConfermaSelezione(riga); }); obj.transform.GetChild(0).gameObject.GetComponent<Image>().color = new Color(1, 1, 1, 1); }
+            if(i == 0) { obj.AddComponent<Button>().onClick.AddListener(delegate { pi.ConfermaSelezione(riga); }); obj.transform.GetChild(0).gameObject.GetComponent<Image>().color = Color.white; }
 
             switch (valori[i])
             {
@@ -65,7 +65,7 @@ public class Interventi : MonoBehaviour
                 default: break;
             }
 
-            pi.singoliFiltri[i - massimizzato].AddParamFiltro(valori[i]);
+            pi.singoliFiltri[i - colonneSaltate].AddParamFiltro(valori[i]);
                  i++;
 
 

@@ -42,10 +42,10 @@ public class QuitControllerBeha : MonoBehaviour
 		erroreQuit.SetActive(false);
 		if (PRESOINCARICO)
 		{
-			string a = campiIntervento.Split('$')[6];
+			string urgenza = campiIntervento.Split('$')[6];
 			for(int i = 0; i < dpUrgency.options.Count; i++)
 			{
-				if(dpUrgency.options[i].text == a)
+				if(dpUrgency.options[i].text == urgenza)
 				{
 					dpUrgency.value = i;
 				}
@@ -81,10 +81,10 @@ public class QuitControllerBeha : MonoBehaviour
 		erroreQuit.SetActive(false);
 		if (PRESOINCARICO)
 		{
-			string a = campiIntervento.Split('$')[6];
+			string urgenza = campiIntervento.Split('$')[6];
 			for (int i = 0; i < dpUrgency.options.Count; i++)
 			{
-				if (dpUrgency.options[i].text == a)
+				if (dpUrgency.options[i].text == urgenza)
 				{
 					dpUrgency.value = i;
 				}
@@ -200,14 +200,14 @@ public class QuitControllerBeha : MonoBehaviour
 					for (int i = 1; i < 7; i++)
 					{
 						GameObject go = null;
-						int valueForS = 0;
+						int tipoDiCampo = 0;
 						if (i != 3)
 						{
 							switch (i)
 							{
 								case 1:
 									sCampo = "id_client";
-									valueForS = 1;
+									tipoDiCampo = 1;
 									campoParam = "";
 									break;
 								case 3:
@@ -220,8 +220,7 @@ public class QuitControllerBeha : MonoBehaviour
 									break;
 								case 5:
 									sCampo = "Telephone";
-									string TextForVariableA = "";
-									campoParam = TextForVariableA;
+									campoParam = "";
 									break;
 								case 6:
 									sCampo = "Tecnic";
@@ -239,7 +238,7 @@ public class QuitControllerBeha : MonoBehaviour
 								{
 									CampoBeha c = go.GetComponent<CampoBeha>();
 									c.qcb = this;
-									c.SetupCampo(sCampo, valueForS, urlCampi,campoParam, 0);
+									c.SetupCampo(sCampo, tipoDiCampo, urlCampi,campoParam, 0);
 								}								
 							}
 							if(i > 2)
@@ -253,7 +252,7 @@ public class QuitControllerBeha : MonoBehaviour
 								{
 									CampoBeha c = go.GetComponent<CampoBeha>();
 									c.qcb = this;
-									c.SetupCampo(sCampo, valueForS, urlCampi, campoParam, 0);
+									c.SetupCampo(sCampo, tipoDiCampo, urlCampi, campoParam, 0);
 								}
 							}
 						}
@@ -366,9 +365,9 @@ public class QuitControllerBeha : MonoBehaviour
 		string q = dpStatus.options[dpStatus.value].text;
 		string u = dpUrgency.options[dpUrgency.value].text;
 		q = urlStatusIntervento + q +"&urgency=" + u.Replace(" ", "") + "&cod_azienda=" + PlayerPrefs.GetString("NOME_CL", "")+"&agg=1";
-		using UnityWebRequest wwwe = UnityWebRequest.Get(q.Replace("\n", "").Replace(" ","%20"));
-		yield return wwwe.SendWebRequest();
-		if (wwwe.error != null || wwwe.isHttpError|| wwwe.downloadHandler.text == null || wwwe.downloadHandler.text =="token errato")
+		using UnityWebRequest www = UnityWebRequest.Get(q.Replace("\n", "").Replace(" ","%20"));
+		yield return www.SendWebRequest();
+		if (www.error != null || www.isHttpError|| www.downloadHandler.text == null || www.downloadHandler.text =="token errato")
 		{
 			Debug.LogWarning("Campo non cambiato!");
 			status = false;
