@@ -290,7 +290,7 @@ public class BackOfficeUI : MonoBehaviour
     private void PulsantiSingoliFiles(string[] files, int tipoF) //CREAZIONE PULSANTI SINGOLI FILES PER IMMAGINI VIDEO E MODELLI 3D
     {
         multiPagining[0].SetActive(false);
-        string bottoneX = "";
+        string tagBottone = "";
         switch (tipoF)
         {
             default:
@@ -298,21 +298,21 @@ public class BackOfficeUI : MonoBehaviour
                 break;
             case 1:
                 TestoCalls.text = "Images";
-                bottoneX = "BottoneImmagine";
+                tagBottone = "BottoneImmagine";
                 break;
             case 2:
                 TestoCalls.text = "Videos";
-                bottoneX = "BottoneVideo";
+                tagBottone = "BottoneVideo";
 
                 break;
             case 3:
                 TestoCalls.text = "Pdf";
-                bottoneX = "BottoneDoc";
+                tagBottone = "BottoneDoc";
 
                 break;
             case 4:
                 TestoCalls.text = "3D Models";
-                bottoneX = "BottoneModello";
+                tagBottone = "BottoneModello";
                 break;
         }
         if (files[0] == "")
@@ -326,9 +326,9 @@ public class BackOfficeUI : MonoBehaviour
         for (int i = 0; i < files.Length; i++)
         {
             if (files[i] == "") { continue; } //RIGA VUOTA (ES. A CAPO FINALE)
-            string[] mtx = files[i].Split(',');
-            versioneNomiLinks.Add(mtx[1]);
-            urlDelleLink.Add(mtx[0]);
+            string[] campiFile = files[i].Split(',');
+            versioneNomiLinks.Add(campiFile[1]);
+            urlDelleLink.Add(campiFile[0]);
 
         }
         ScrollView.Clear();
@@ -351,7 +351,7 @@ public class BackOfficeUI : MonoBehaviour
                 GameObject clone = Instantiate(bottone, startButtonPos.position + new Vector3(0, spz, 0), Quaternion.identity, ScrollView[cont2]);
                 bottoniAttivi.Add(clone);
                 clone.GetComponentInChildren<TextMeshProUGUI>().text = versioneNomiLinks[i];
-                clone.tag = bottoneX;
+                clone.tag = tagBottone;
 
                 string url = urlDelleLink[i];
                 if (tipoF == 1 || tipoF == 2) //IMMAGINE O VIDEO
@@ -666,7 +666,7 @@ public class BackOfficeUI : MonoBehaviour
         }
         else
         {
-            schede.rectTransform.localScale = new Vector3(1, 1, 1); //CAMBIO RAGGIO DELLA LATTE SCISSA
+            schede.rectTransform.localScale = Vector3.one; //CAMBIO RAGGIO DELLA LATTE SCISSA
             BackHome(); //BACK TO HOME
         }
     }
@@ -684,7 +684,7 @@ public class BackOfficeUI : MonoBehaviour
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + "/ScreenshotERA/" + DateTime.Now.ToString("dd-MM-yyyy"));
         }
         fileName = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + "/ScreenshotERA/" + DateTime.Now.ToString("dd-MM-yyyy") + "/" + name + ".png";
-        tx.GetComponent<TextMesh>().text = fileName;
+        tx.text = fileName;
         tx.GetComponent<Animator>().Play("1");
 
         ScreenCapture.CaptureScreenshot(fileName); //Screenshot CHE SALVA IL FILE ORIGINALE
@@ -812,10 +812,9 @@ public class BackOfficeUI : MonoBehaviour
     }
     public void InvioPDFConPagina() //INVIA LA ROBA AD ARCORE PER QUANDO VIENE SCEOLTO IL PDF
     {
-        string UrlDaInviare = PDFUrl;
-        int pagInviox = int.TryParse(pagPDF.text, out int pagScritta) ? pagScritta - 1 : 0; //PAGINA VUOTA O NON NUMERICA = PRIMA PAGINA
-        if (pagInviox < 0) { pagInviox = 0; }
-        GM.SendUrPDF("pd:" + pagInviox.ToString() + "&" + UrlDaInviare);
+        int pagInvio = int.TryParse(pagPDF.text, out int pagScritta) ? pagScritta - 1 : 0; //PAGINA VUOTA O NON NUMERICA = PRIMA PAGINA
+        if (pagInvio < 0) { pagInvio = 0; }
+        GM.SendUrPDF("pd:" + pagInvio.ToString() + "&" + PDFUrl);
         pdfView.gameObject.SetActive(false);
         PDFUrl = null;
     }
@@ -872,8 +871,7 @@ public class BackOfficeUI : MonoBehaviour
     public void InviaScreenRT(string nomeFile) //INVIO PARTE 2 SCREENSHOT DOPO FTP
     {
 
-        string nomefFile = nomeFile;
-        string urlSC = "SC:https://dorlero.example/modelli/assistance/" + nomefFile;
+        string urlSC = "SC:https://dorlero.example/modelli/assistance/" + nomeFile;
         if (loading != null) { loading.SetActive(false); }
         GM.InviaMessaggioLibero(urlSC);
         GM.GestisciRichiesta(urlSC);
@@ -1129,9 +1127,9 @@ public class BackOfficeUI : MonoBehaviour
             }
             else
             {
-                string[] resposnse = www.downloadHandler.text.Split('\n');
+                string[] righe = www.downloadHandler.text.Split('\n');
                 charging.SetActive(false);
-                if (resposnse[0] == "")
+                if (righe[0] == "")
                 {
                     Debug.LogWarning("ERRORE " + www.downloadHandler.text);
                 }
@@ -1141,9 +1139,9 @@ public class BackOfficeUI : MonoBehaviour
                     List<string> Nomi = new List<string>();
                     if (Screen.height <= Screen.width) { spazioTraBottoni = Screen.height / 16; } else { spazioTraBottoni = Screen.height / 25; }
 
-                    for (int i = 0; i < resposnse.Length; i++)
+                    for (int i = 0; i < righe.Length; i++)
                     {
-                        Nomi.Add(resposnse[i]);
+                        Nomi.Add(righe[i]);
                     }
                     switch (button)
                     {
@@ -1162,7 +1160,7 @@ public class BackOfficeUI : MonoBehaviour
                             break;
                         case 3: //SINGOLI FILE
                             status = 4;
-                            PulsantiSingoliFiles(resposnse, tipoDiFile);
+                            PulsantiSingoliFiles(righe, tipoDiFile);
                             break;
                         case 4: //COMPONENTI
                             status = 5;
@@ -1211,8 +1209,8 @@ public class BackOfficeUI : MonoBehaviour
             switch (penultimoUrl)
             {
                 case "": //CLIENTI
-                    string[] resposnseae = www.downloadHandler.text.Split('\n');
-                    if (resposnseae[0] == "")
+                    string[] righe = www.downloadHandler.text.Split('\n');
+                    if (righe[0] == "")
                     {
                         Debug.LogError("ERRORE");
 
@@ -1221,9 +1219,9 @@ public class BackOfficeUI : MonoBehaviour
                     {
                         List<string> Nomi = new List<string>();
 
-                        for (int i = 0; i < resposnseae.Length; i++)
+                        for (int i = 0; i < righe.Length; i++)
                         {
-                            Nomi.Add(resposnseae[i]);
+                            Nomi.Add(righe[i]);
                         }
                     }
                     break;
@@ -1240,10 +1238,10 @@ public class BackOfficeUI : MonoBehaviour
     }
     IEnumerator CheckComponentsManutenzione(float spazioB, int gruppoB)
     {
-        string urla = urlControlli + nomeMacchinaSelezionata.Replace("\n", "").Replace("\r", "") + "&check=1";
+        string urlCheck = urlControlli + nomeMacchinaSelezionata.Replace("\n", "").Replace("\r", "") + "&check=1";
 
-        Debug.Log("Chiamata Controllo Componenti " + urla);
-        using UnityWebRequest www = UnityWebRequest.Get(urla);
+        Debug.Log("Chiamata Controllo Componenti " + urlCheck);
+        using UnityWebRequest www = UnityWebRequest.Get(urlCheck);
         yield return www.SendWebRequest();
 
         if (www.isNetworkError || www.isHttpError)
@@ -1262,7 +1260,7 @@ public class BackOfficeUI : MonoBehaviour
                 bottoniAttivi.Add(clone);
                 clone.name = "PORCONE";
                 clone.GetComponentInChildren<TextMeshProUGUI>().text = "Manutenzione";
-                clone.GetComponent<Button>().onClick.AddListener(() => { ChiamataControllo(urla.Replace("&check=1", "")); });
+                clone.GetComponent<Button>().onClick.AddListener(() => { ChiamataControllo(urlCheck.Replace("&check=1", "")); });
             }
         }
 
@@ -1356,8 +1354,8 @@ public class BackOfficeUI : MonoBehaviour
     IEnumerator SendTexture() //TOGLIE LA PARTE MOBILE DELLO SCREENSHOT E TAGLIA SOLO LA PARTE CENTRALE
     {
         yield return new WaitForEndOfFrame();
-        Texture2D LastTex = new Texture2D((int)(Screen.width / 3), (int)Screen.height, TextureFormat.RGB24, false);
-        LastTex.ReadPixels(new Rect((int)(Screen.width / 3), 0, (int)(Screen.width / 3), (int)Screen.height), 0, 0);
+        Texture2D LastTex = new Texture2D(Screen.width / 3, Screen.height, TextureFormat.RGB24, false);
+        LastTex.ReadPixels(new Rect(Screen.width / 3, 0, Screen.width / 3, Screen.height), 0, 0);
         LastTex.LoadRawTextureData(LastTex.GetRawTextureData());
         LastTex.Apply();
         byte[] bytes;

@@ -65,9 +65,9 @@ public class HelpoPopUp : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
 	}
 
 
-    void PosizionaPannello(bool b)
+    void PosizionaPannello(bool mostra)
     {
-		if (b)
+		if (mostra)
 		{
 			txHelp.text = descrizione;
 			if (pos == 1)

@@ -46,20 +46,20 @@ public class LoadIconStartScene : MonoBehaviour
             else
             {
 
-                var wwww = UnityWebRequestTexture.GetTexture(url);
+                var wwwLogo = UnityWebRequestTexture.GetTexture(url);
 
-                yield return wwww.SendWebRequest();
+                yield return wwwLogo.SendWebRequest();
 
-                if (wwww.error != null || wwww.downloadHandler.text == "token errato")
+                if (wwwLogo.error != null || wwwLogo.downloadHandler.text == "token errato")
                 {
-                    Debug.LogError(wwww.error);
+                    Debug.LogError(wwwLogo.error);
                     www.Dispose();
-                    wwww.Dispose();
+                    wwwLogo.Dispose();
                     logo[0].sprite = sp[0];
                     Destroy(this);
                     yield return null;
                 }else { 
-                Texture2D texTmp = DownloadHandlerTexture.GetContent(wwww);
+                Texture2D texTmp = DownloadHandlerTexture.GetContent(wwwLogo);
           
 
 
@@ -71,7 +71,7 @@ public class LoadIconStartScene : MonoBehaviour
 
 
                     www.Dispose();
-                wwww.Dispose();
+                wwwLogo.Dispose();
                 Destroy(this);
                     }
                 }

@@ -11,26 +11,26 @@ using TMPro;
 public class MouseBeha : MonoBehaviour, IPointerExitHandler, IPointerEnterHandler
 {
     Vector3 iniPosPannello = new Vector3(4000, 4000, 0);
-    Vector3 delayPos=new Vector3(200,-150,0);
+    Vector3 scostamento=new Vector3(200,-150,0); //DELL'ANTEPRIMA DAL MOUSE
     [HideInInspector]
     public string url;
     [HideInInspector]
     public int tipoFile;
     bool b;
     VideoPlayer vp;
-    RawImage mr;
+    RawImage anteprima;
     UnityWebRequest uwrInCorso; //RICHIESTA DELL'IMMAGINE IN CORSO
     void Start()
     {
         
         GameObject g=GameObject.Find("PannelloAnteprima");
-        mr = g.GetComponent<RawImage>();
+        anteprima = g.GetComponent<RawImage>();
         vp = g.GetComponent<VideoPlayer>();
     }
     public void OnPointerEnter(PointerEventData eventData)
     {
-        delayPos = new Vector3 (-((float)Screen.width/9.6f), (float)Screen.height / 7.2f, 0);
-        mr.enabled = true;
+        scostamento = new Vector3 (-(Screen.width/9.6f), Screen.height / 7.2f, 0);
+        anteprima.enabled = true;
         CaricaImageESeguiMouse();
     }
     public void OnPointerExit(PointerEventData eventData)
@@ -42,8 +42,8 @@ public class MouseBeha : MonoBehaviour, IPointerExitHandler, IPointerEnterHandle
             vp.Stop();
         }
         b = false;
-        mr.transform.position = iniPosPannello;
-        mr.enabled = false;
+        anteprima.transform.position = iniPosPannello;
+        anteprima.enabled = false;
     }
     void CaricaImageESeguiMouse()
     {
@@ -57,7 +57,7 @@ public class MouseBeha : MonoBehaviour, IPointerExitHandler, IPointerEnterHandle
             return;
         }
         vp.url = url;
-        mr.texture = vp.targetTexture;
+        anteprima.texture = vp.targetTexture;
         vp.Play();
         b = true;
     }
@@ -73,15 +73,15 @@ public class MouseBeha : MonoBehaviour, IPointerExitHandler, IPointerEnterHandle
             }
             Texture2D t = DownloadHandlerTexture.GetContent(uwr);
             uwr.Dispose();
-            MI(t);
+            MostraImmagine(t);
             
         }
         b = true;
     }
-    void MI(Texture2D t)
+    void MostraImmagine(Texture2D t)
     {
-        if (mr.texture is Texture2D) { Destroy(mr.texture); } //LIBERO L'IMMAGINE SCARICATA PRIMA
-        mr.texture = t;
+        if (anteprima.texture is Texture2D) { Destroy(anteprima.texture); } //LIBERO L'IMMAGINE SCARICATA PRIMA
+        anteprima.texture = t;
     }
     void Update()
     {
@@ -89,6 +89,6 @@ public class MouseBeha : MonoBehaviour, IPointerExitHandler, IPointerEnterHandle
         {
             return;
         }
-        mr.transform.position = Input.mousePosition + delayPos;
+        anteprima.transform.position = Input.mousePosition + scostamento;
     }
 }

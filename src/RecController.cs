@@ -48,7 +48,7 @@ public class RecController : MonoBehaviour
 		{
 			if (VC.status != VideoCapture.PROCESSING_STATUS.IDLE)
 			{
-				tx.GetComponent<TextMesh>().text = "Processing...";
+				tx.text = "Processing...";
 				tx.GetComponent<Animator>().Play("1");
 				btRec.interactable = false;
 			}
@@ -71,7 +71,7 @@ public class RecController : MonoBehaviour
 	void FINEREC()
 	{
 		btRec.interactable = true;
-		tx.GetComponent<TextMesh>().text = "Video saved at " + VC.saveFolder; //LA CARTELLA DEL GIORNO DI INIZIO
+		tx.text = "Video saved at " + VC.saveFolder; //LA CARTELLA DEL GIORNO DI INIZIO
 		tx.GetComponent<Animator>().Play("1");
 		Debug.Log("FineREC");
 		Destroy(GameObject.FindGameObjectWithTag("Recorder"));
