@@ -7,6 +7,6 @@ public class ContentBOBeha : MonoBehaviour
     void Start()
     {
         rt = GetComponent<RectTransform>();
-        rt.localPosition = new Vector3(0,0,0);
+        rt.localPosition = Vector3.zero;
     }
 }

@@ -61,14 +61,14 @@ public class Gyroscope : MonoBehaviour
             ricImage.enabled = true;
             ricImage.Play("1");
             yield return new WaitForSeconds(0.3f);
-            transform.rotation = new Quaternion(0, 0, 0, 1);
+            transform.rotation = Quaternion.identity;
             yield return new WaitForSeconds(0.8f);
             ricImage.enabled = false;
         }
         else
         {
             yield return new WaitForSeconds(0.3f);
-            transform.rotation = new Quaternion(0, 0, 0, 1);
+            transform.rotation = Quaternion.identity;
         }
     }
 }
