@@ -3,13 +3,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1-8, 12, 13: the catalogue of the session scene, on the CMS stand-in's data.
+// The catalogue of the session scene, on the CMS stand-in's data.
 public class CatalogueTests : AppTest
 {
     public CatalogueTests(Servers servers) : base(servers) { }
 
     [Fact]
-    public void Job01_CatalogueByCustomer()
+    public void CatalogueByCustomer()
     {
         Session(); // MeetingT has listed every machine
         Run("click Catalogo");
@@ -31,7 +31,7 @@ public class CatalogueTests : AppTest
     }
 
     [Fact]
-    public void Job02_AllMachines()
+    public void AllMachines()
     {
         Session();
         string all = Shown();
@@ -43,7 +43,7 @@ public class CatalogueTests : AppTest
     }
 
     [Fact]
-    public void Job03_Pages()
+    public void Pages()
     {
         Session();
         Assert.Contains("Pagine \"1/2\"", Shown());
@@ -64,7 +64,7 @@ public class CatalogueTests : AppTest
     }
 
     [Fact]
-    public void Job04_Back()
+    public void Back()
     {
         Session();
         Run("call BackOfficeUI.BackHome", "click Caseificio Rossi", "click Pastorizzatore", "call BackOfficeUI.RechargeLast");
@@ -77,7 +77,7 @@ public class CatalogueTests : AppTest
     }
 
     [Fact]
-    public void Job05_Search()
+    public void Search()
     {
         Session();
         Run("call BackOfficeUI.Ricerca Frantoio 1");
@@ -101,7 +101,7 @@ public class CatalogueTests : AppTest
     }
 
     [Fact]
-    public void Job06_SendCatalogueFiles()
+    public void SendCatalogueFiles()
     {
         Session();
         Run("click Pastorizzatore", "click Images", "click Vista frontale");
@@ -122,7 +122,7 @@ public class CatalogueTests : AppTest
     }
 
     [Fact]
-    public void Job07_Preview()
+    public void Preview()
     {
         Session();
         Run("click Pastorizzatore", "click Images", "mouse 500 500", "hover Vista frontale");
@@ -137,7 +137,7 @@ public class CatalogueTests : AppTest
     }
 
     [Fact]
-    public void Job08_Maintenance()
+    public void Maintenance()
     {
         Session();
         Run("click Pastorizzatore", "click Manutenzione");
@@ -151,7 +151,7 @@ public class CatalogueTests : AppTest
     }
 
     [Fact]
-    public void Job12_SendModel()
+    public void SendModel()
     {
         Session();
         Run("call BackOfficeUI.InviaModello https://dorlero.example/files/pastorizzatore.obj");
@@ -160,7 +160,7 @@ public class CatalogueTests : AppTest
     }
 
     [Fact]
-    public void Job13_QrNamesAMachine()
+    public void QrNamesAMachine()
     {
         Licensed();
         Screen("Pastorizzatore\n");

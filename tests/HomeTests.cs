@@ -2,13 +2,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 31-36: the home scene (licence, news, logo, modules, interventions, report), on the CMS stand-in's data.
+// The home scene (licence, news, logo, modules, interventions, report), on the CMS stand-in's data.
 public class HomeTests : AppTest
 {
     public HomeTests(Servers servers) : base(servers) { }
 
     [Fact]
-    public void Job31_LicenceRefused()
+    public void LicenceRefused()
     {
         Run("scene 0", "click Licenza Free");
         Assert.Equal("Licenza non valida", Obj("Errore").GetComponent<Text>().text);
@@ -17,7 +17,7 @@ public class HomeTests : AppTest
     }
 
     [Fact]
-    public void Job32_NewsRefused()
+    public void NewsRefused()
     {
         Licensed();
         Run("scene 0");
@@ -27,7 +27,7 @@ public class HomeTests : AppTest
     }
 
     [Fact]
-    public void Job33_Logo()
+    public void Logo()
     {
         Licensed();
         Run("scene 0");
@@ -39,7 +39,7 @@ public class HomeTests : AppTest
     }
 
     [Fact]
-    public void Job34_Modules()
+    public void Modules()
     {
         Licensed();
         Run("scene 0");
@@ -52,7 +52,7 @@ public class HomeTests : AppTest
     }
 
     [Fact]
-    public void Job35_Interventions()
+    public void Interventions()
     {
         Licensed();
         Run("scene 0", "wait 1"); // the rows are built one a frame
@@ -68,7 +68,7 @@ public class HomeTests : AppTest
     }
 
     [Fact]
-    public void Job36_ReportOfTheInterventionTaken()
+    public void ReportOfTheInterventionTaken()
     {
         Licensed();
         Run("scene 0", "wait 1", "click 105", "call BackOfficeUI.TimerStart", "wait 1", "call BackOfficeUI.EndSession", "wait 1");

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 37-40: the asset samples (scene 2) and the FTP download.
+// The asset samples (scene 2) and the FTP download.
 public class SamplesTests : AppTest
 {
     public SamplesTests(Servers servers) : base(servers) { }
@@ -10,7 +10,7 @@ public class SamplesTests : AppTest
     static readonly string Logo = Path.Combine(AppContext.BaseDirectory, "data/static/loghi/pelr.png");
 
     [Fact]
-    public void Job37_FileBrowserSamples()
+    public void FileBrowserSamples()
     {
         string a = Path.Combine(home, "a.txt"), b = Path.Combine(home, "b.txt");
         File.WriteAllText(a, "primo");
@@ -28,7 +28,7 @@ public class SamplesTests : AppTest
     }
 
     [Fact]
-    public void Job38_PdfSample()
+    public void PdfSample()
     {
         Run("scene 2", "call PDFDocumentRenderToTextureExample.DownloadPDF 4 https://dorlero.example/files/manuale_pastorizzatore.pdf");
         Assert.Equal(1024, Obj("PaginaPDF").GetComponent<MeshRenderer>().material.mainTexture.width);
@@ -36,7 +36,7 @@ public class SamplesTests : AppTest
     }
 
     [Fact]
-    public void Job39_CaptureSamples()
+    public void CaptureSamples()
     {
         Run("scene 2", "wait 0.5");
         Assert.Contains("[gui] " + DateTime.Now.ToString()[..10], Shown());
@@ -45,7 +45,7 @@ public class SamplesTests : AppTest
     }
 
     [Fact]
-    public void Job40_FtpDownload()
+    public void FtpDownload()
     {
         File.Copy(Logo, Path.Combine(Servers.Root, "ftp/a.png"), true);
         Run("scene 2");

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 9-11 and 14-30: the session scene's tools, participants, chat, pointer, drawing and panels.
+// The session scene's tools, participants, chat, pointer, drawing and panels.
 public class SessionTests : AppTest
 {
     public SessionTests(Servers servers) : base(servers) { }
@@ -14,7 +14,7 @@ public class SessionTests : AppTest
     static string Label(string name) => Obj(name).GetComponent<TMP_Text>()?.text ?? Obj(name).GetComponent<Text>().text;
 
     [Fact]
-    public void Job09_Screenshot()
+    public void Screenshot()
     {
         Session();
         Run("click Screenshot");
@@ -24,7 +24,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job10_SendTheScreen()
+    public void SendTheScreen()
     {
         Session();
         LocalFtp();
@@ -38,7 +38,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job11_SendAFileFromDisk()
+    public void SendAFileFromDisk()
     {
         Session();
         LocalFtp();
@@ -52,7 +52,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job14_CheckList()
+    public void CheckList()
     {
         Session();
         Run("click CheckList");
@@ -79,7 +79,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job15_Timer()
+    public void Timer()
     {
         Session();
         Run("click Timer", "wait 2.5");
@@ -87,7 +87,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job16_Menus()
+    public void Menus()
     {
         Session();
         Run("click Chiudi menu", "wait 3");
@@ -103,7 +103,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job17_Links()
+    public void Links()
     {
         Session();
         Run("click Domande", "click Sito");
@@ -112,7 +112,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job18_EndSession()
+    public void EndSession()
     {
         Session();
         Run("click Timer", "wait 1", "click Fine sessione");
@@ -126,7 +126,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job19_Participants()
+    public void Participants()
     {
         Session();
         Assert.Equal(DateTime.Now.ToShortDateString(), Label("Data"));
@@ -149,7 +149,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job20_ParticipantOptions()
+    public void ParticipantOptions()
     {
         Session();
         Run("join U1", "send U1 CIAO:Mario:U1:Tecnico", "click Opzioni");
@@ -162,7 +162,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job21_AtMostFiveParticipants()
+    public void AtMostFiveParticipants()
     {
         Session();
         for (int i = 1; i <= 6; i++) Run("join U" + i);
@@ -172,7 +172,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job22_Heartbeat()
+    public void Heartbeat()
     {
         Session();
         Run("join U1", "send U1 CIAO:Mario:U1:Tecnico", "timescale 20", "wait 12");
@@ -181,7 +181,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job23_Chat()
+    public void Chat()
     {
         Session();
         Run("type TestoChat ciao a tutti", "click Invia");
@@ -196,7 +196,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job24_Pointer()
+    public void PointerSentAndReceived()
     {
         Session();
         Run("click Pointer", "mouse 960 540", "wait 1");
@@ -215,7 +215,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job25_Drawing()
+    public void Drawing()
     {
         Session();
         Run("click Disegna", "mouse 900 500", "press");
@@ -235,7 +235,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job26_PanelOptions()
+    public void PanelOptions()
     {
         Session();
         Run("call GameManager.SendUrlImage https://dorlero.example/files/pastorizzatore_fronte.png",
@@ -262,7 +262,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job27_MovePanels()
+    public void MovePanels()
     {
         Session();
         Run("click Opzioni pannelli");
@@ -275,7 +275,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job28_VR()
+    public void VR()
     {
         Session();
         Run("click VR", "click VR");
@@ -284,7 +284,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job29_Recording()
+    public void Recording()
     {
         Session();
         Run("click Rec", "wait 1");
@@ -298,7 +298,7 @@ public class SessionTests : AppTest
     }
 
     [Fact]
-    public void Job30_ViewHelpers()
+    public void ViewHelpers()
     {
         Session();
         Assert.Equal(Camera.main.ViewportToWorldPoint(new Vector3(0.19f, 0.45f, 0.4f)), Obj("NotificaScreenshot").transform.position);
